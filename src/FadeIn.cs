@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class FadeIn : MonoBehaviour
+{
+	public float fadeTime;
+	public float waitTime;
+	public FadeIn ()
+	{
+		fadeTime = 1.0f;
+		waitTime = 3;
+	}
+
+	// Use this for initialization
+	public  void  Start (){
+		StartCoroutine(FadeIn2());
+	}
+	
+	public  IEnumerator  FadeIn2 (){
+		var alpha = 1.0f;
+		float temp;
+		temp = alpha;
+		Color color;
+		color = renderer.material.color;
+		color.a = temp;
+		renderer.material.color = color;
+		yield return new WaitForSeconds(waitTime);
+		// The object is left fully transparent, not destroyed.
+		while(alpha > 0.0f){
+			temp = alpha;
+			color = renderer.material.color;
+			color.a = temp;
+			renderer.material.color = color;
+			
+			alpha -= fadeTime * Time.deltaTime;
+			
+			yield return null;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Boo.Lang.Runtime;
+[System.Serializable]
+public class Force2d : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Holds the starting z, captured in Awake.
+    /// </summary>
+    private float depth;
+    public Force2d() { depth = 0f; }
+    public void Awake() { depth = this.transform.position.z; }
+    /// <summary>
+    /// Snaps z back to its start every physics step so the object stays on its plane; x and y are
+    /// left free.
+    /// </summary>
+    public void FixedUpdate()
+    {
+        float depth = this.depth;
+        UnityEngine.Vector3 pos = this.transform.position;
+        pos.z = depth;
+        this.transform.position = pos;
+    }
+	public void Main()
+	{
+	}
+}

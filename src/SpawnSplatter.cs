@@ -1,0 +1,12 @@
+using Boo.Lang.Runtime;
+[System.Serializable]
+public class SpawnSplatter : UnityEngine.MonoBehaviour
+{
+    /// <summary>
+    /// Holds the splat prefab.
+    /// </summary>
+    public UnityEngine.GameObject splat;
+	public void Main()
+	{
+	}
+}

@@ -1,0 +1,120 @@
+using UnityEngine;
+using System.Collections;
+/// <summary>
+/// Level-cleared window. LevelWin fades it in over about one second, then shows the next-level
+/// button; OnGUI redraws it every frame at the current fade.
+/// </summary>
+[System.Serializable]
+public class DisplayWinDefault : MonoBehaviour
+{
+    public GUIStyle styleWin;
+    public float speed;
+    bool showButtons;
+    float fade;
+    bool stopped;
+    Rect winRect;
+    
+    public DisplayWinDefault()
+    {
+        this.speed = 1;
+        this.showButtons = false;
+        this.fade = 0;
+        this.stopped = false;
+    }
+    
+    /// <summary>
+    /// User-made levels exit before enabling the component, so they never get this window.
+    /// </summary>
+    public virtual IEnumerator LevelWin()
+    {
+        if (GameLevel.instance.userLevel)
+        {
+            yield break;
+        }
+        this.enabled = true;
+        this.fade = 0;
+        this.winRect = Helpers.RectCentered(250, 350);
+        // The fade rises by deltaTime each frame, so it reaches 1 after about one second. Setting
+        // stopped ends the loop early and jumps straight to full opacity.
+        while (!this.stopped && (this.fade < 1))
+        {
+            this.fade = this.fade + Time.deltaTime * 1;
+            yield return null;
+        }
+        this.fade = 1;
+        // The button only appears once the fade is complete, so it cannot be clicked while the
+        // window is still faint.
+        this.showButtons = true;
+    }
+    
+    public virtual void OnGUI()
+    {
+        // The fade is applied as GUI.color alpha, which tints the whole window and its contents.
+        GUI.skin = Global.instance.defaultSkin;
+        float a = this.fade;
+        Color color = GUI.color;
+        float a_1;
+        color.a = a_1 = a;
+        Color color_2;
+        GUI.color = color_2 = color;
+        // The window is re-centred every frame, so a screen resize or a drag is undone on the next
+        // frame.
+        this.winRect.x = Screen.width / 2 - this.winRect.width / 2;
+        this.winRect.y = Screen.height / 2 - this.winRect.height / 2;
+        this.winRect = GUILayout.Window(0, this.winRect, new GUI.WindowFunction(this.MakeWinWindow), "Level Cleared!", new GUILayoutOption[] {GUILayout.Width(250)});
+    }
+    
+    /// <summary>
+    /// Rows appear in this order: level name, total score, level score, one row per scoring event,
+    /// then one row per note count.
+    /// </summary>
+    public virtual void MakeWinWindow(int winID)
+    {
+        GUILayout.BeginHorizontal();
+        GUILayout.Label("Level:", new GUILayoutOption[] {GUILayout.Width(85)});
+        GUILayout.Label(Application.loadedLevelName, new GUILayoutOption[] {GUILayout.Width(200)});
+        GUILayout.EndHorizontal();
+        GUILayout.BeginHorizontal();
+        GUILayout.Label("Total Score:", new GUILayoutOption[] {GUILayout.Width(85)});
+        GUILayout.Label(string.Format("{0:#,0}", Globals.score.scoreTotal), new GUILayoutOption[] {GUILayout.Width(200)});
+        GUILayout.EndHorizontal();
+        GUILayout.BeginHorizontal();
+        GUILayout.Label("Level Score:", new GUILayoutOption[] {GUILayout.Width(85)});
+        GUILayout.Label(string.Format("{0:#,0}", Globals.score.scoreLevel), new GUILayoutOption[] {GUILayout.Width(200)});
+        GUILayout.EndHorizontal();
+        string key;
+        System.Collections.IEnumerator iterator;
+        // Rows follow the key order of the events collection, not any sorted order.
+        for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Globals.score.events.Keys); iterator.MoveNext(); UnityScript.Lang.UnityRuntimeServices.Update(iterator, key))
+        {
+            key = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(string));
+            ScoreTrack track = (ScoreTrack)Boo.Lang.Runtime.RuntimeServices.Coerce(Globals.score.events[key], typeof(ScoreTrack));
+            GUILayout.BeginHorizontal();
+            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(track.type, ":"), new GUILayoutOption[] {GUILayout.Width(85)});
+            GUILayout.Label(string.Format("{0:#,0} ({1} times)", track.score, track.count), new GUILayoutOption[] {GUILayout.Width(200)});
+            GUILayout.EndHorizontal();
+        }
+        string key_3;
+        System.Collections.IEnumerator iterator_4;
+        for (iterator_4 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Globals.score.notes.Keys); iterator_4.MoveNext(); UnityScript.Lang.UnityRuntimeServices.Update(iterator_4, key_3))
+        {
+            key_3 = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator_4.Current, typeof(string));
+            int count = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Globals.score.notes[key_3]);
+            GUILayout.BeginHorizontal();
+            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(key_3, ":"), new GUILayoutOption[] {GUILayout.Width(85)});
+            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, count), new GUILayoutOption[] {GUILayout.Width(200)});
+            GUILayout.EndHorizontal();
+        }
+        GUILayout.FlexibleSpace();
+        // Clicking is checked only after showButtons is set, so FlowNextLevel can only run after
+        // the fade has finished.
+        if (this.showButtons && GUILayout.Button("Play Next Level", new GUILayoutOption[] {}))
+        {
+            Globals.game.FlowNextLevel();
+        }
+    }
+    
+    public virtual void Main()
+    {
+    }
+}
