@@ -5,11 +5,7 @@ public class SceneCredits : MonoBehaviour
 {
 	private Rect winRect;
 	
-	/// <summary>
-	/// Unity's message is OnEnable, so this may never be called and winRect can stay zero-sized,
-	/// leaving only the fixed 290 width.
-	/// </summary>
-	public void OnEnabled()
+	public void OnEnable()
 	{
 		winRect = Helpers.RectCentered(290, 290);
 	}

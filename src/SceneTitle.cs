@@ -84,6 +84,7 @@ public class SceneTitle : UnityEngine.MonoBehaviour
         }
         if (Global.use.build == EnumBuildTarget.Evvivan)
         {
+            if (UnityEngine.GUILayout.Button("Your Info")) { show = 3; }
             if (UnityEngine.GUILayout.Button("Change User"))
             {
                 // The flag is set before reloading the Loading scene so the login step logs the
