@@ -43,6 +43,11 @@ namespace Player
 				Camera();
 				new GameObject("Credits").AddComponent<SceneCredits>();
 			});
+			Add(Levels.HighScores, () => {
+				Common(p);
+				Camera();
+				new GameObject("High Scores").AddComponent<SceneHighScores>();
+			});
 			Add(Levels.PlayLevel, () => {
 				Common(p);
 				Camera();

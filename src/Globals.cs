@@ -359,6 +359,35 @@ public class GlobalWebTalk : MonoBehaviour
 
 	public void RecordEvent(float delay, string type, string text, string data, bool screenshot)
 	{
+		StartCoroutine_Auto(RecordEventDelayed(delay, type, text, data, screenshot));
+	}
+
+	public IEnumerator RecordEventDelayed(float delay, string type, string text, string data, bool screenshot)
+	{
+		if (disabledWeb) {
+			UnityEngine.Debug.LogError("In RecordEvent() with disabledWeb");
+		}
+		yield return new WaitForSeconds(delay);
+		EvvivanForm formEvent = Evvivan.GetForm();
+		formEvent.AddField("type", type);
+		formEvent.AddField("text", text);
+		formEvent.AddField("data", data);
+		formEvent.AddField("playerHash", playerHash);
+		if (screenshot) {
+			// Taken as LevelSave takes it: an 800 by 600 read at the end of the frame, scaled to 320
+			// by 240.
+			yield return new WaitForEndOfFrame();
+			Texture2D fullShot = new Texture2D(800, 600, TextureFormat.RGB24, false);
+			fullShot.ReadPixels(new Rect(0f, 0f, 800f, 600f), 0, 0);
+			fullShot.Apply();
+			fullShot = Helpers.TextureResize(fullShot, 320, 240, true);
+			formEvent.AddBinaryData("screenshot", fullShot.EncodeToPNG(), "screenshot.png", "image/png");
+			UnityEngine.Object.Destroy(fullShot);
+		}
+		yield return formEvent.Submit("player_event");
+		if (formEvent.GetLines()[0] == "-1") {
+			ErrorGeneric(formEvent.GetData());
+		}
 	}
 
 	public void ErrorGeneric(string error)

@@ -57,7 +57,7 @@ public class Evvivan : MonoBehaviour {
 			profile.email = profile.hash + "@players.invalid";
 			profile.guest = false;
 		}
-		profile.ints = EvvivanServer.LoadProfile(profile.hash);
+		profile.ints = EvvivanServer.LoadProfile(profile.hash, profile.name);
 		profile.online = true;
 	}
 

@@ -22,8 +22,8 @@ public class EvvivanForm {
 	/// <summary>Posts the form for the signed-in player; the reply is in www at once.</summary>
 	public WWW Submit(string action) {
 		string player = Evvivan.instance ? Evvivan.instance.profile.hash : "guest";
-		string reply = EvvivanServer.Handle(action, player, fields, files);
-		www = new WWW("evvivan://" + action, Encoding.UTF8.GetBytes(reply), null);
+		if (EvvivanServer.unreachable) www = new WWW("evvivan://" + action, null, "Could not reach the portal");
+		else www = new WWW("evvivan://" + action, Encoding.UTF8.GetBytes(EvvivanServer.Handle(action, player, fields, files)), null);
 		return www;
 	}
 
