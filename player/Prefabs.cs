@@ -15,11 +15,25 @@ namespace Player
 
 		public GUISkin skin;
 		public GameObject globals, portal;
+		public Ball[] balls;
+		public PopBlast[] popBlasts;
+		public TextPop textPop;
+		public TextMesh debugText;
+		public PlayerFire launcher;
+		public AIFire aiLauncher;
+		public Material[] eyes;
 
 		public Prefabs()
 		{
 			Engine.MakeAsset(() => {
 				skin = new GUISkin { name = "Splume Skin" };
+				eyes = new[] { Mat("Eyes Open", Color.white), Mat("Eyes Closed", Color.white), Mat("Eyes Happy", Color.white), Mat("Eyes Angry", Color.white) };
+				balls = new[] { MakeBall("Ball Round"), MakeBall("Ball Spiky") };
+				popBlasts = Array.ConvertAll(colorNames, n => MakePopBlast(n));
+				textPop = MakeTextPop();
+				debugText = Child(new GameObject("Debug Text"), "Debug Text").gameObject.GetComponent<TextMesh>();
+				launcher = MakeLauncher();
+				aiLauncher = MakeAILauncher();
 				globals = MakeGlobals();
 				portal = new GameObject("Evvivan");
 				portal.AddComponent<Evvivan>();
@@ -30,6 +44,89 @@ namespace Player
 
 		public static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
 		public static Material Mat(string name, Color color) { return new Material(name, color); }
+
+		/// <summary>A text mesh with its renderer, as a child named name.</summary>
+		static TextMesh Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			if (parent.name != name) go.transform.parent = parent.transform;
+			else go = parent;
+			go.AddComponent<MeshRenderer>().sharedMaterial = Mat(name, Color.white);
+			return go.AddComponent<TextMesh>();
+		}
+
+		Ball MakeBall(string style)
+		{
+			GameObject go = new GameObject(style);
+			Ball ball = go.AddComponent<Ball>();
+			go.AddComponent<BallEndzone>();
+			go.AddComponent<DeleteOnFall>();
+			go.AddComponent<Force2d>();
+			go.AddComponent<RotationMatrix>();
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<SphereCollider>().radius = 0.5f;
+			go.AddComponent<MeshRenderer>().sharedMaterial = Mat(style, Color.white);
+			GameObject eyes = new GameObject("Eyes");
+			eyes.transform.parent = go.transform;
+			eyes.AddComponent<MeshRenderer>().sharedMaterial = this.eyes[0];
+			EyeballManager eye = eyes.AddComponent<EyeballManager>();
+			eye.eyeballOpen = this.eyes[0]; eye.eyeballClosed = this.eyes[1]; eye.eyeballHappy = this.eyes[2]; eye.eyeballAngry = this.eyes[3];
+			eye.minTimeTillBlink = 2; eye.maxTimeTillBlink = 5; eye.minTimeBlinking = 0.1f; eye.maxTimeBlinking = 0.25f;
+			eye.minTimeAutoTarget = 1; eye.maxTimeAutoTarget = 3;
+			ball.eyeManager = eye;
+			Child(go, "Countdown");
+			return ball;
+		}
+
+		PopBlast MakePopBlast(string color)
+		{
+			GameObject go = new GameObject("Pop Blast " + color);
+			ParticleEmitter emitter = go.AddComponent<ParticleEmitter>();
+			emitter.minSize = 0.1f; emitter.maxSize = 0.3f; emitter.minEnergy = 0.3f; emitter.maxEnergy = 0.6f;
+			return go.AddComponent<PopBlast>();
+		}
+
+		TextPop MakeTextPop()
+		{
+			GameObject go = new GameObject("Text Pop");
+			go.AddComponent<Rigidbody>();
+			TextPop pop = go.AddComponent<TextPop>();
+			pop.textMesh = Child(go, "Text");
+			return pop;
+		}
+
+		PlayerFire MakeLauncher()
+		{
+			GameObject go = new GameObject("Launcher");
+			PlayerFire fire = go.AddComponent<PlayerFire>();
+			fire.prefabBall = balls[0];
+			go.AddComponent<PlayerAim>().playerFire = fire;
+			go.AddComponent<LaserSight>();
+			GameObject sight = new GameObject("Laser Sight");
+			sight.transform.parent = go.transform;
+			sight.AddComponent<LineRenderer>();
+			fire.drawArrow = Arrow(go);
+			return fire;
+		}
+
+		AIFire MakeAILauncher()
+		{
+			GameObject go = new GameObject("AI Launcher");
+			AIFire fire = go.AddComponent<AIFire>();
+			fire.prefabBall = balls[0];
+			fire.drawArrow = Arrow(go);
+			return fire;
+		}
+
+		static Renderer Arrow(GameObject launcher)
+		{
+			GameObject arrow = new GameObject("Arrow");
+			arrow.transform.parent = launcher.transform;
+			arrow.transform.localPosition = new Vector3(0, -1, 0);
+			MeshRenderer r = arrow.AddComponent<MeshRenderer>();
+			r.sharedMaterial = Mat("Arrow", Color.white);
+			return r;
+		}
 
 		GameObject MakeGlobals()
 		{
@@ -48,8 +145,12 @@ namespace Player
 			game.colorsText = colors;
 			game.colorsBall = Array.ConvertAll(colorNames, n => Mat(n, colors[Array.IndexOf(colorNames, n)]));
 			game.colorsFlash = Array.ConvertAll(colorNames, n => Mat(n + " Flash", Color.white));
-			game.prefabBalls = new Ball[0];
-			game.prefabPopBlast = new PopBlast[0];
+			game.prefabBalls = balls;
+			game.prefabPopBlast = popBlasts;
+			game.prefabTextPop = textPop;
+			game.prefabDebugDisplay3D = debugText;
+			game.prefabArrow = launcher;
+			game.prefabAIArrow = aiLauncher;
 			game.levelsCampaign = campaign;
 			Global global = go.AddComponent<Global>();
 			global.defaultSkin = skin;

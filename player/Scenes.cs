@@ -10,6 +10,7 @@ namespace Player
 	public static class Scenes
 	{
 		static readonly Dictionary<string, int> extra = new Dictionary<string, int>();
+		public static string LevelFile(string name) { return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Levels", name)); }
 		public static int Index(string name) { int i; return extra.TryGetValue(name, out i) ? i : -1; }
 
 		public static void Register(Session session)
@@ -55,11 +56,93 @@ namespace Player
 				play.iconCampaign = Prefabs.Blank("Campaign");
 				play.iconSurvival = Prefabs.Blank("Survival");
 			});
+			Add(14, Prefabs.campaign[0], () => Level(p, 3, level => {
+				level.AddComponent<LogicLevelLoader>().levelFile = new TextAsset("StickyStart", LevelFile("StickyStart.txt"));
+			}));
+			Add(15, Prefabs.campaign[1], () => Level(p, 4, level => {
+				LogicPuzzleBobble logic = level.AddComponent<LogicPuzzleBobble>();
+				logic.punishTimerInterval = 30;
+				logic.punishTimerDamage = 1;
+				Destroy("Ceiling");
+				Wall("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), new GameObject("Ceiling Mount").transform, 180).AddComponent<PunishPlunger>().plunger = null;
+				GameObject.Find("Ceiling").tag = "Punisher";
+			}));
+			Add(16, Prefabs.campaign[2], () => Level(p, 4, level => {
+				LogicSideways logic = level.AddComponent<LogicSideways>();
+				logic.punishTimerInterval = 30;
+				logic.punishTimerDamage = 1;
+				logic.pruneHeight = -1;
+				Destroy("Left Wall");
+				Wall("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), new GameObject("Left Wall Mount").transform, -90).AddComponent<PunishPlunger>();
+				GameObject.Find("Left Wall").tag = "Punisher";
+				new GameObject("AI Location") { tag = "AI Location" }.transform.position = new Vector3(5, 8, 0);
+			}));
 			Add(Levels.CampaignWin, () => {
 				Common(p);
 				Camera();
 				new GameObject("Campaign Win").AddComponent<SceneCampaignWin>();
 			});
+		}
+
+		/// <summary>The parts every level scene holds; logic adds the level's own logic component.</summary>
+		public static GameObject Level(Prefabs p, int colorTotal, Action<GameObject> logic)
+		{
+			Common(p);
+			Camera().transform.position = new Vector3(0, 3, -25);
+			Wall("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), null, 0);
+			Wall("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), null, 0);
+			Wall("Right Wall", new Vector3(8, 3, 0), new Vector3(1, 16, 4), null, 0);
+			GameObject endzone = new GameObject("Endzone");
+			endzone.tag = "Endzone";
+			endzone.layer = 2;
+			endzone.transform.position = new Vector3(0, -1, 0);
+			BoxCollider zone = endzone.AddComponent<BoxCollider>();
+			zone.size = new Vector3(15, 2, 4);
+			zone.isTrigger = true;
+			new GameObject("Arrow Location") { tag = "Arrow Location" }.transform.position = new Vector3(0, -3.5f, 0);
+			GameObject level = new GameObject("Level");
+			level.AddComponent<GameLevel>();
+			BallManager manager = level.AddComponent<BallManager>();
+			manager.colorTotal = colorTotal;
+			manager.fireIDs = new[] { 0, 1 };
+			manager.boardIDs = new[] { 0, 1 };
+			logic(level);
+			GameObject displays = new GameObject("Displays") { tag = "Level Display" };
+			displays.AddComponent<DisplayIntroDefault>().enabled = false;
+			displays.AddComponent<DisplayWinDefault>().enabled = false;
+			displays.AddComponent<DisplayLoseDefault>().enabled = false;
+			displays.AddComponent<DisplayEndzoneDefault>();
+			displays.AddComponent<DisplayResetHint>().enabled = false;
+			DisplayTimeDefault time = displays.AddComponent<DisplayTimeDefault>();
+			time.enabled = false;
+			GameObject clock = new GameObject("Play Time");
+			clock.transform.parent = displays.transform;
+			time.lowerRight = clock.AddComponent<GUIText>();
+			foreach (string effect in new[] { "Effect Collide", "Effect Heart", "Effect Pop" }) {
+				GameObject e = new GameObject(effect) { tag = effect };
+				ParticleEmitter emitter = e.AddComponent<ParticleEmitter>();
+				emitter.minSize = 0.1f; emitter.maxSize = 0.3f;
+			}
+			return level;
+		}
+
+		/// <summary>A sticky wall; a punisher's mount is turned so that the plunger's local up points along push.</summary>
+		public static GameObject Wall(string name, Vector3 position, Vector3 size, Transform mount, float turn)
+		{
+			GameObject wall = new GameObject(name);
+			if (mount != null) {
+				mount.position = position;
+				mount.rotation = Quaternion.Euler(0, 0, turn);
+				wall.transform.parent = mount;
+				wall.transform.localPosition = Vector3.zero;
+				wall.transform.localRotation = Quaternion.identity;
+				size = Quaternion.Inverse(mount.rotation) * size;
+				size = new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z));
+			} else wall.transform.position = position;
+			wall.AddComponent<Sticky>().ballStick = true;
+			wall.AddComponent<BoxCollider>().size = size;
+			wall.AddComponent<Rigidbody>().isKinematic = true;
+			return wall;
 		}
 
 		static void Add(Levels level, Action build) { Engine.RegisterScene((int)level, level.ToString(), build); }
@@ -79,6 +162,8 @@ namespace Player
 			go.transform.position = new Vector3(0, 0, -25);
 			return go.AddComponent<Camera>();
 		}
+
+		static void Destroy(string name) { UnityEngine.Object.DestroyImmediate(GameObject.Find(name)); }
 
 		static GUITexture Logo(string name)
 		{

@@ -23,8 +23,6 @@ namespace UnityEngine
 		/// <summary>Exceptions caught in messages and coroutines, as Unity logs and goes on.</summary>
 		public static int exceptions;
 		public static int frameCount;
-		/// <summary>Called after every physics step; the physics stand-in hooks in here.</summary>
-		internal static Action physicsStep = delegate { };
 
 		public static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
@@ -203,7 +201,7 @@ namespace UnityEngine
 			RunStarts();
 			while (Time.FixedStepDue()) {
 				Call("FixedUpdate");
-				physicsStep();
+				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			RunStarts();
 			Call("Update");

@@ -134,7 +134,7 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		static readonly HashSet<Tuple<Collider, Collider>> ignored = new HashSet<Tuple<Collider, Collider>>();
 
-		internal static void Clear() { ignored.Clear(); }
+		internal static void Clear() { ignored.Clear(); ClearWorld(); }
 
 		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore)
@@ -150,8 +150,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{
-			hit = default(RaycastHit);
-			return false;
+			return Cast(origin, direction, out hit, distance, layerMask);
 		}
 	}
 }
