@@ -64,7 +64,7 @@ namespace Player
 				logic.punishTimerInterval = 30;
 				logic.punishTimerDamage = 1;
 				Destroy("Ceiling");
-				Wall("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), new GameObject("Ceiling Mount").transform, 180).AddComponent<PunishPlunger>().plunger = null;
+				Wall("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), new GameObject("Ceiling Mount").transform, 180).AddComponent<PunishPlunger>();
 				GameObject.Find("Ceiling").tag = "Punisher";
 			}));
 			Add(16, Prefabs.campaign[2], () => Level(p, 4, level => {
@@ -95,14 +95,14 @@ namespace Player
 			GameObject endzone = new GameObject("Endzone");
 			endzone.tag = "Endzone";
 			endzone.layer = 2;
-			endzone.transform.position = new Vector3(0, -1, 0);
+			endzone.transform.position = new Vector3(0, -2.25f, 0);
 			BoxCollider zone = endzone.AddComponent<BoxCollider>();
-			zone.size = new Vector3(15, 2, 4);
+			zone.size = new Vector3(15, 1.5f, 4);
 			zone.isTrigger = true;
-			new GameObject("Arrow Location") { tag = "Arrow Location" }.transform.position = new Vector3(0, -3.5f, 0);
+			new GameObject("Arrow Location") { tag = "Arrow Location" }.transform.position = new Vector3(0, -4, 0);
 			GameObject level = new GameObject("Level");
-			level.AddComponent<GameLevel>();
 			BallManager manager = level.AddComponent<BallManager>();
+			level.AddComponent<GameLevel>();
 			manager.colorTotal = colorTotal;
 			manager.fireIDs = new[] { 0, 1 };
 			manager.boardIDs = new[] { 0, 1 };

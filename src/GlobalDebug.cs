@@ -40,6 +40,7 @@ public class GlobalDebug : MonoBehaviour {
 				
 			GUILayout.BeginHorizontal();
 			if( GUILayout.Button("Skip To:")) {
+				Globals.game.FlowLevelCampaign(int.Parse(skipTo) - 1);
 			}
 
 			// Accepts at most two characters.

@@ -206,7 +206,6 @@ namespace UnityEngine
 			RunStarts();
 			Call("Update");
 			Coroutines.Resume(false);
-			RunStarts();
 			Call("LateUpdate");
 			foreach (GameObject go in LiveObjects())
 				foreach (Component c in go.components.ToArray()) if (c is ParticleEmitter) ((ParticleEmitter)c).Tick(Time.deltaTime);
@@ -388,13 +387,15 @@ namespace UnityEngine
 			return Engine.frameCount > c.frame;
 		}
 
+		/// <summary>Those waiting for the next frame go first, then those whose seconds are up; none runs twice a frame.</summary>
 		internal static void Resume(bool endOfFrame)
 		{
-			foreach (Coroutine c in running.ToArray()) {
-				if (c.done) continue;
-				if (!c.owner || c.owner.destroyQueued && c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
-				if (Ready(c, endOfFrame)) Advance(c);
-			}
+			foreach (bool timed in new[] { false, true })
+				foreach (Coroutine c in running.ToArray()) {
+					if (c.done || (c.routine.Current is WaitForSeconds) != timed) continue;
+					if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
+					if ((endOfFrame || c.frame < Engine.frameCount) && Ready(c, endOfFrame)) Advance(c);
+				}
 			running.RemoveAll(c => c.done);
 		}
 	}
