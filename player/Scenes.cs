@@ -56,6 +56,13 @@ namespace Player
 				play.iconCampaign = Prefabs.Blank("Campaign");
 				play.iconSurvival = Prefabs.Blank("Survival");
 			});
+			Add(Levels.Survival, () => {
+				Level(p, 6, level => {
+					level.AddComponent<LogicSurvival>();
+					Punisher("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), 180);
+				});
+				GameObject.Find("Displays").AddComponent<DisplaySurvivalMessages>();
+			});
 			Add(14, Prefabs.campaign[0], () => Level(p, 3, level => {
 				level.AddComponent<LogicLevelLoader>().levelFile = new TextAsset("StickyStart", LevelFile("StickyStart.txt"));
 			}));
@@ -63,18 +70,14 @@ namespace Player
 				LogicPuzzleBobble logic = level.AddComponent<LogicPuzzleBobble>();
 				logic.punishTimerInterval = 30;
 				logic.punishTimerDamage = 1;
-				Destroy("Ceiling");
-				Wall("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), new GameObject("Ceiling Mount").transform, 180).AddComponent<PunishPlunger>();
-				GameObject.Find("Ceiling").tag = "Punisher";
+				Punisher("Ceiling", new Vector3(0, 10.5f, 0), new Vector3(17, 1, 4), 180);
 			}));
 			Add(16, Prefabs.campaign[2], () => Level(p, 4, level => {
 				LogicSideways logic = level.AddComponent<LogicSideways>();
 				logic.punishTimerInterval = 30;
 				logic.punishTimerDamage = 1;
 				logic.pruneHeight = -1;
-				Destroy("Left Wall");
-				Wall("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), new GameObject("Left Wall Mount").transform, -90).AddComponent<PunishPlunger>();
-				GameObject.Find("Left Wall").tag = "Punisher";
+				Punisher("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), -90);
 				new GameObject("AI Location") { tag = "AI Location" }.transform.position = new Vector3(5, 8, 0);
 			}));
 			Add(Levels.CampaignWin, () => {
@@ -163,7 +166,14 @@ namespace Player
 			return go.AddComponent<Camera>();
 		}
 
-		static void Destroy(string name) { UnityEngine.Object.DestroyImmediate(GameObject.Find(name)); }
+		/// <summary>Replaces a wall by a punisher: a sticky plunger whose mount turns its local up toward the board's push.</summary>
+		static void Punisher(string name, Vector3 position, Vector3 size, float turn)
+		{
+			UnityEngine.Object.DestroyImmediate(GameObject.Find(name));
+			GameObject wall = Wall(name, position, size, new GameObject(name + " Mount").transform, turn);
+			wall.tag = "Punisher";
+			wall.AddComponent<PunishPlunger>();
+		}
 
 		static GUITexture Logo(string name)
 		{

@@ -19,6 +19,13 @@ namespace Tests
 			return s;
 		}
 
+		/// <summary>Runs frames until the screen shows text, at most max of them; returns the screen.</summary>
+		public static string Until(this Session s, string text, int max = 1000)
+		{
+			for (int i = 0; i < max && !s.Screen().Contains(text); i++) s.Frames(1);
+			return s.Screen();
+		}
+
 		public static string Do(this Session s, params string[] commands)
 		{
 			string output = string.Empty;
