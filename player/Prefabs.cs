@@ -22,6 +22,7 @@ namespace Player
 		public PlayerFire launcher;
 		public AIFire aiLauncher;
 		public Material[] eyes;
+		public LineRenderer arrow;
 
 		public Prefabs()
 		{
@@ -33,6 +34,8 @@ namespace Player
 				textPop = MakeTextPop();
 				debugText = Child(new GameObject("Debug Text"), "Debug Text").gameObject.GetComponent<TextMesh>();
 				launcher = MakeLauncher();
+				arrow = new GameObject("Velocity Arrow").AddComponent<LineRenderer>();
+				arrow.sharedMaterial = Mat("Velocity Arrow", Color.white);
 				aiLauncher = MakeAILauncher();
 				globals = MakeGlobals();
 				portal = new GameObject("Evvivan");

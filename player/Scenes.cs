@@ -80,6 +80,35 @@ namespace Player
 				Punisher("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), -90);
 				new GameObject("AI Location") { tag = "AI Location" }.transform.position = new Vector3(5, 8, 0);
 			}));
+			Add(Levels.EditControl, () => {
+				Common(p);
+				Camera();
+				new GameObject("Level Select").AddComponent<SceneEditorController>();
+			});
+			Add(Levels.Editor, () => {
+				Common(p);
+				Camera().transform.position = new Vector3(0, 3, -25);
+				Camera preview = new GameObject("Preview Camera").AddComponent<Camera>();
+				preview.transform.position = new Vector3(100, 0, -6);
+				preview.pixelRect = new Rect(650, 30, 140, 140);
+				GameObject editor = new GameObject("Editor");
+				EditManager edit = editor.AddComponent<EditManager>();
+				edit.selectionColor = Color.yellow;
+				edit.arrowPrefab = p.arrow;
+				edit.previewCam = preview;
+				edit.swatchTexture = Prefabs.Blank("Swatch");
+				edit.prefabSwatches = Array.ConvertAll(p.balls, b => Prefabs.Blank(b.name));
+				edit.undoMemory = 20;
+				edit.scaleTimerThreshold = 0.5f;
+				editor.AddComponent<FileDialog>().enabled = false;
+				editor.AddComponent<EditDialog>().enabled = false;
+				editor.AddComponent<HelpDialog>();
+				edit.nextBall = EditorBall(p, new Vector3(100, 0, 0));
+			});
+			Add(Levels.EditorPreview, () => {
+				Level(p, 6, level => level.AddComponent<LogicWebLoader>());
+				new GameObject("Preview").AddComponent<SceneEditorPreview>();
+			});
 			Add(Levels.CampaignWin, () => {
 				Common(p);
 				Camera();
@@ -164,6 +193,21 @@ namespace Player
 			go.tag = "MainCamera";
 			go.transform.position = new Vector3(0, 0, -25);
 			return go.AddComponent<Camera>();
+		}
+
+		/// <summary>A ball as the editor makes one: the first ball prefab with an EditorBall instead of its play scripts.</summary>
+		static EditorBall EditorBall(Prefabs p, Vector3 position)
+		{
+			Ball ball = (Ball)UnityEngine.Object.Instantiate(p.balls[0], position, Quaternion.identity);
+			ball.name = "Next Ball";
+			EditorBall editorBall = ball.gameObject.AddComponent<EditorBall>();
+			foreach (Type t in new[] { typeof(Ball), typeof(DeleteOnFall), typeof(BallEndzone) }) UnityEngine.Object.Destroy(ball.GetComponent(t));
+			editorBall.lineRenderer = (LineRenderer)UnityEngine.Object.Instantiate(p.arrow, position, Quaternion.identity);
+			editorBall.lineRenderer.transform.parent = ball.transform;
+			ball.rigidbody.useGravity = false;
+			ball.rigidbody.drag = 50;
+			ball.renderer.material = Globals.game != null ? Globals.game.colorsBall[0] : p.globals.GetComponent<GlobalGame>().colorsBall[0];
+			return editorBall;
 		}
 
 		/// <summary>Replaces a wall by a punisher: a sticky plunger whose mount turns its local up toward the board's push.</summary>

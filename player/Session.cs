@@ -106,7 +106,7 @@ namespace Player
 			string at = " at " + new Vector2(go.transform.position.x, go.transform.position.y);
 			TextMesh mesh = go.GetComponent<TextMesh>();
 			Renderer r = go.GetComponent<Renderer>();
-			if (mesh != null && mesh.text != string.Empty && (r == null || r.enabled)) return "text \"" + mesh.text.Replace("\n", " / ") + "\"" + at;
+			if (mesh != null) return mesh.text != string.Empty && (r == null || r.enabled) ? "text \"" + mesh.text.Replace("\n", " / ") + "\"" + at : null;
 			GUIText gt = go.GetComponent<GUIText>();
 			if (gt != null && gt.enabled && gt.text != string.Empty) return "gui text \"" + gt.text + "\"";
 			GUITexture tex = go.GetComponent<GUITexture>();
