@@ -109,6 +109,18 @@ namespace Player
 				Level(p, 6, level => level.AddComponent<LogicWebLoader>());
 				new GameObject("Preview").AddComponent<SceneEditorPreview>();
 			});
+			Add(Levels.UserLevels, () => {
+				Common(p);
+				Camera();
+				new GameObject("User Levels").AddComponent<SceneUserLevels>();
+			});
+			Add(Levels.UserLevelPlay, () => {
+				Level(p, 6, level => {
+					level.GetComponent<GameLevel>().userLevel = true;
+					level.AddComponent<LogicWebLoader>();
+				});
+				GameObject.Find("Displays").AddComponent<DisplayLevelFeedback>();
+			});
 			Add(Levels.CampaignWin, () => {
 				Common(p);
 				Camera();

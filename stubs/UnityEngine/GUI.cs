@@ -68,10 +68,10 @@ namespace UnityEngine
 
 		internal static bool Button(GUIContent content, GUIStyle style)
 		{
-			GUINode node = Add("button", Shown(content));
+			GUINode node = Add("button", Shown(content) + (content.text != string.Empty && content.image != null ? " <" + content.image.name + ">" : string.Empty));
 			node.tooltip = content.tooltip;
 			if (hoverText != null && Matches(hoverText, content)) tooltip = content.tooltip ?? string.Empty;
-			if (clicked == null && clickText != null && Matches(clickText, content)) { clicked = node.text; return true; }
+			if (clicked == null && clickText != null && Matches(clickText, content)) { clicked = Shown(content); return true; }
 			return false;
 		}
 
