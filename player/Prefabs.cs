@@ -23,6 +23,7 @@ namespace Player
 		public AIFire aiLauncher;
 		public Material[] eyes;
 		public LineRenderer arrow;
+		public GameObject splat, drip;
 
 		public Prefabs()
 		{
@@ -37,6 +38,14 @@ namespace Player
 				arrow = new GameObject("Velocity Arrow").AddComponent<LineRenderer>();
 				arrow.sharedMaterial = Mat("Velocity Arrow", Color.white);
 				aiLauncher = MakeAILauncher();
+				drip = new GameObject("Drip");
+				drip.AddComponent<MeshRenderer>().sharedMaterial = Mat("Drip", Color.white);
+				drip.AddComponent<DripMove>();
+				splat = new GameObject("Splat");
+				splat.AddComponent<MeshRenderer>().sharedMaterial = Mat("Splat", Color.white);
+				SplatterCore core = splat.AddComponent<SplatterCore>();
+				core.drip = drip;
+				core.maxDrops = 3;
 				globals = MakeGlobals();
 				portal = new GameObject("Evvivan");
 				portal.AddComponent<Evvivan>();

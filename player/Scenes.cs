@@ -36,8 +36,11 @@ namespace Player
 			});
 			Add(Levels.Title, () => {
 				Common(p);
-				Camera();
+				Camera camera = Camera();
+				camera.gameObject.AddComponent<SplatterCast>().splat = p.splat;
+				camera.gameObject.AddComponent<SpawnSplatter>().splat = p.splat;
 				new GameObject("Title").AddComponent<SceneTitle>();
+				Props();
 			});
 			Add(Levels.Credits, () => {
 				Common(p);
@@ -121,6 +124,7 @@ namespace Player
 				});
 				GameObject.Find("Displays").AddComponent<DisplayLevelFeedback>();
 			});
+			Add(17, "TestStrength", () => Level(p, 6, level => level.AddComponent<TestStrength>()));
 			Add(Levels.CampaignWin, () => {
 				Common(p);
 				Camera();
@@ -205,6 +209,38 @@ namespace Player
 			go.tag = "MainCamera";
 			go.transform.position = new Vector3(0, 0, -25);
 			return go.AddComponent<Camera>();
+		}
+
+		/// <summary>The title's backdrop and decorations.</summary>
+		static void Props()
+		{
+			GameObject backdrop = new GameObject("Backdrop");
+			backdrop.transform.position = new Vector3(0, 0, 5);
+			backdrop.AddComponent<BoxCollider>().size = new Vector3(60, 40, 1);
+			backdrop.AddComponent<MeshRenderer>().sharedMaterial = Prefabs.Mat("Backdrop", Color.white);
+			GameObject spinner = Prop("Spinner", new Vector3(-9, 6, 0));
+			spinner.AddComponent<Rigidbody>().useGravity = false;
+			spinner.AddComponent<Spin>();
+			GameObject pinwheel = Prop("Pinwheel", new Vector3(9, 6, 0));
+			pinwheel.AddComponent<Rigidbody>().useGravity = false;
+			pinwheel.AddComponent<Spin2>().rotZ = 1;
+			Rigidbody anchor = Prop("Spring Anchor", new Vector3(-6, 9, 0)).AddComponent<Rigidbody>();
+			anchor.isKinematic = true;
+			SpringDraw spring = Prop("Spring Weight", new Vector3(-6, 5, 0)).AddComponent<SpringDraw>();
+			spring.gameObject.AddComponent<Rigidbody>().drag = 1;
+			spring.connectedBody = anchor;
+			spring.material = Prefabs.Mat("Spring", Color.white);
+			Prop("Factory", new Vector3(6, -6, 0)).AddComponent<Animation>();
+			GameObject.Find("Factory").AddComponent<FactoryAnimationSpeed>();
+			Prop("Title Fade", new Vector3(0, 0, -20)).AddComponent<FadeIn>();
+		}
+
+		static GameObject Prop(string name, Vector3 position)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			go.AddComponent<MeshRenderer>().sharedMaterial = Prefabs.Mat(name, Color.white);
+			return go;
 		}
 
 		/// <summary>A ball as the editor makes one: the first ball prefab with an EditorBall instead of its play scripts.</summary>

@@ -113,7 +113,8 @@ namespace Player
 			if (tex != null && tex.enabled) return "gui texture " + (tex.texture != null ? tex.texture.name : "(none)") + ", alpha " + tex.color.a.ToString("0.00", CultureInfo.InvariantCulture);
 			ParticleEmitter pe = go.GetComponent<ParticleEmitter>();
 			if (pe != null && pe.particleCount > 0) return pe.particleCount + " particles";
-			if (r != null && r.enabled && !(r is LineRenderer) && r.sharedMaterial != null) return r.sharedMaterial.name + at;
+			if (r != null && r.enabled && !(r is LineRenderer) && r.sharedMaterial != null)
+				return r.sharedMaterial.name + at + (r.sharedMaterial.color.a < 1 ? ", alpha " + r.sharedMaterial.color.a.ToString("0.00", CultureInfo.InvariantCulture) : string.Empty);
 			return null;
 		}
 	}
@@ -122,6 +123,7 @@ namespace Player
 	{
 		public static void Main(string[] argv)
 		{
+			if (Array.IndexOf(argv, "--score-example") >= 0) { Console.Write(ScoreExample.Run()); return; }
 			int at = Array.IndexOf(argv, "--scene");
 			Session session = new Session(at >= 0 && at + 1 < argv.Length ? argv[at + 1] : null);
 			string line;
