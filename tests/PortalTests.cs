@@ -62,7 +62,7 @@ namespace Tests
 				Globals.webTalk.StartCoroutine(Globals.webTalk.LevelSave(level));
 				s.Frames(3);
 				Assert.Equal(1, level.id);
-				Assert.True(new Texture2D(1, 1).LoadImage(File.ReadAllBytes(Path.Combine(back, "splume-levelpics", "1-80.png"))));
+				Assert.Equal(240, new WWW("file://" + Path.Combine(back, "splume-levelpics", "1-80.png")).texture.height);
 				Assert.Equal(new[] { "-1", "no such level" }, Ask("splume_editor_save", "id", "5", "status", "0", "title", "x", "data", "", "authorHash", "alice"));
 				Evvivan.instance.profile.hash = "bob";
 				Assert.Equal(new[] { "-1", "not your level" }, Ask("splume_editor_save", "id", "1", "status", "0", "title", "x", "data", "", "authorHash", "bob"));

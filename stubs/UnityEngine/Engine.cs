@@ -328,13 +328,11 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal int frame;
 		internal float resumeAt;
@@ -347,22 +345,10 @@ namespace UnityEngine
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = MethodName(routine) };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			Advance(c);
 			if (!c.done) running.Add(c);
 			return c;
-		}
-
-		static string MethodName(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			return n.StartsWith("<") && n.Contains(">") ? n.Substring(1, n.IndexOf('>') - 1) : n;
-		}
-
-		internal static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine c in running)
-				if (c.owner == (object)owner && (methodName == null || c.methodName == methodName)) c.done = true;
 		}
 
 		static void Advance(Coroutine c)

@@ -186,17 +186,14 @@ namespace UnityEngine
 		{
 			GUI.Add("label", text).greyed = style != null && style.normal.textColor == Color.gray;
 		}
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Add("label", image != null ? image.name : string.Empty); }
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(new GUIContent(text), GUI.skin.button); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(new GUIContent(text), style); }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Button(content, GUI.skin.button); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(content, style); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Button(new GUIContent(image), GUI.skin.button); }
 
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text, -1); }
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.Field(text, maxLength); }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Field(text, -1); }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field(text, -1); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Toggle(value, text); }
 
@@ -227,22 +224,17 @@ namespace UnityEngine
 		public string text = string.Empty;
 		public Texture image;
 		public string tooltip = string.Empty;
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text ?? string.Empty; }
-		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text ?? string.Empty; this.image = image; }
 		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-		public GUIContent(string text, string tooltip) { this.text = text ?? string.Empty; this.tooltip = tooltip; }
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	[Serializable]
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	[Serializable]
@@ -251,14 +243,11 @@ namespace UnityEngine
 		public string name = string.Empty;
 		public GUIStyleState normal = new GUIStyleState();
 		public TextAnchor alignment;
-		public int fontSize;
-		public FontStyle fontStyle;
-		public bool wordWrap;
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
-			name = other.name; alignment = other.alignment; fontSize = other.fontSize; fontStyle = other.fontStyle; wordWrap = other.wordWrap;
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+			name = other.name; alignment = other.alignment;
+			normal = new GUIStyleState { textColor = other.normal.textColor };
 		}
 		/// <summary>A style named by a string is the current skin's style of that name.</summary>
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }

@@ -70,7 +70,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active
 		{
@@ -82,7 +81,6 @@ namespace UnityEngine
 				if (!isAsset) Engine.ActiveChanged(this, value);
 			}
 		}
-		public void SetActive(bool value) { active = value; }
 
 		public Component AddComponent(Type type)
 		{
@@ -107,7 +105,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T) return c as T;
 			return null;
 		}
-		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public Component GetComponentInChildren(Type type)
 		{
 			if (!activeInHierarchy && !isAsset) return null;
@@ -116,12 +113,6 @@ namespace UnityEngine
 			foreach (Transform child in transform.children)
 				if ((c = child.gameObject.GetComponentInChildren(type)) != null) return c;
 			return null;
-		}
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			List<Component> all = new List<Component>(GetComponents(type));
-			foreach (Transform child in transform.children) all.AddRange(child.gameObject.GetComponentsInChildren(type));
-			return all.ToArray();
 		}
 
 		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
@@ -149,7 +140,6 @@ namespace UnityEngine
 			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindWithTag(string tag) { return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -173,9 +163,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
@@ -212,7 +200,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Coroutines.Start(this, routine); }
@@ -222,9 +209,6 @@ namespace UnityEngine
 			object result = Messages.Invoke(this, methodName, value, value != null, true);
 			return result as IEnumerator != null ? Coroutines.Start(this, (IEnumerator)result) : null;
 		}
-		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
-		public void StopAllCoroutines() { Coroutines.Stop(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -239,8 +223,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.Normalized(); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		/// <summary>Reparenting keeps the world position, rotation and (roughly) scale.</summary>
@@ -286,14 +268,11 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public void Translate(Vector3 translation) { position += rotation * translation; }
 		public void Rotate(Vector3 eulerAngles) { localRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -301,9 +280,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

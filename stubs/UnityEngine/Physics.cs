@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Acceleration = 5 }
 
 	public class Rigidbody : Component
 	{
@@ -21,8 +21,6 @@ namespace UnityEngine
 			switch (mode) {
 				case ForceMode.Force: force += f / mass; break;
 				case ForceMode.Acceleration: force += f; break;
-				case ForceMode.Impulse: if (!isKinematic) velocity += f / mass; break;
-				case ForceMode.VelocityChange: if (!isKinematic) velocity += f; break;
 			}
 		}
 		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) { AddForce(f, mode); }
@@ -43,7 +41,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public Vector3 size { get { return extents * 2; } }
 		public Vector3 ClosestPoint(Vector3 p)
 		{
 			return new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
@@ -106,7 +103,7 @@ namespace UnityEngine
 		public float spring = 2, damper = 0.2f, minDistance, maxDistance;
 	}
 
-	public struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
+	public struct ContactPoint { public Vector3 point; }
 
 	public class Collision
 	{
@@ -115,7 +112,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -123,15 +119,12 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static partial class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		const int DefaultRaycastLayers = ~(1 << 2);
 		static readonly HashSet<Tuple<Collider, Collider>> ignored = new HashSet<Tuple<Collider, Collider>>();
 
 		internal static void Clear() { ignored.Clear(); ClearWorld(); }

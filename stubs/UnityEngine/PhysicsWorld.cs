@@ -181,9 +181,9 @@ namespace UnityEngine
 			foreach (Contact c in newTouches) {
 				Vector3 va = Velocity(c.a), vb = Velocity(c.b);
 				messages.Add(new KeyValuePair<Collider, Collision>(c.a, new Collision { collider = c.b, relativeVelocity = va - vb,
-					contacts = new[] { new ContactPoint { point = c.point, normal = -c.normal, thisCollider = c.a, otherCollider = c.b } } }));
+					contacts = new[] { new ContactPoint { point = c.point } } }));
 				messages.Add(new KeyValuePair<Collider, Collision>(c.b, new Collision { collider = c.a, relativeVelocity = vb - va,
-					contacts = new[] { new ContactPoint { point = c.point, normal = c.normal, thisCollider = c.b, otherCollider = c.a } } }));
+					contacts = new[] { new ContactPoint { point = c.point } } }));
 			}
 			foreach (Contact c in responses) Respond(c);
 			foreach (KeyValuePair<Collider, Collision> m in messages)

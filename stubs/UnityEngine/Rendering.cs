@@ -15,12 +15,11 @@ namespace UnityEngine
 	{
 		[SerializeField] internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		internal readonly Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
-		public Texture mainTexture;
 		public Material() { }
 		public Material(string name, Color color) { this.name = name; this.color = color; }
 		public Material(Material source)
 		{
-			name = source.name; mainTexture = source.mainTexture;
+			name = source.name;
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -62,7 +61,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public float characterSize = 1;
 	}
 
 	public class GUIElement : Behaviour { }
@@ -80,12 +78,12 @@ namespace UnityEngine
 		public int height { get { return m_Height; } }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Texture
 	{
 		[SerializeField] Color[] pixels;
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_Width = width; m_Height = height;
@@ -93,10 +91,8 @@ namespace UnityEngine
 		}
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = color; }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
-		public bool Resize(int width, int height) { m_Width = width; m_Height = height; pixels = new Color[width * height]; return true; }
+		bool Resize(int width, int height) { m_Width = width; m_Height = height; pixels = new Color[width * height]; return true; }
 		/// <summary>Nothing is rendered here, so the screen reads back black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -129,7 +125,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Reads an 8-bit PNG (grey, RGB or RGBA, not interlaced), as WWW.texture does.</summary>
-		public bool LoadImage(byte[] data)
+		internal bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 33 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
 			int w = 0, h = 0, type = 0;
@@ -208,14 +204,10 @@ namespace UnityEngine
 		public static readonly List<string> played = new List<string>();
 		public AudioClip clip;
 		public float volume = 1;
-		public bool loop;
-		public bool isPlaying { get; private set; }
 		public void Play()
 		{
-			isPlaying = true;
 			played.Add((clip != null ? clip.name : "(none)") + " at volume " + volume.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
 		}
-		public void Stop() { isPlaying = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
@@ -250,7 +242,7 @@ namespace UnityEngine
 	{
 		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 1, maxEnergy = 1;
 		public bool emit = true;
-		public Vector3 worldVelocity, localVelocity;
+		public Vector3 worldVelocity;
 		List<Particle> list = new List<Particle>();
 		public int particleCount { get { return list.Count; } }
 		public Particle[] particles { get { return list.ToArray(); } set { list = new List<Particle>(value); } }
@@ -258,13 +250,12 @@ namespace UnityEngine
 		public void Emit(int count)
 		{
 			for (int i = 0; i < count; i++)
-				Emit(transform.position, worldVelocity + transform.TransformDirection(localVelocity), Random.Range(minSize, maxSize), Random.Range(minEnergy, maxEnergy), Color.white);
+				Emit(transform.position, worldVelocity, Random.Range(minSize, maxSize), Random.Range(minEnergy, maxEnergy), Color.white);
 		}
 		public void Emit(Vector3 pos, Vector3 velocity, float size, float energy, Color color)
 		{
 			list.Add(new Particle { position = pos, velocity = velocity, size = size, energy = energy, color = color });
 		}
-		public void ClearParticles() { list.Clear(); }
 		internal void Tick(float dt)
 		{
 			for (int i = 0; i < list.Count; i++) {
@@ -281,8 +272,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float depth;
-		public Color backgroundColor = Color.black;
 		public Rect pixelRect
 		{
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
@@ -316,7 +305,7 @@ namespace UnityEngine
 			Vector3 local = new Vector3((2 * v.x - 1) * Tan * aspect * v.z, (2 * v.y - 1) * Tan * v.z, v.z);
 			return transform.position + transform.rotation * local;
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p)
+		Vector3 ScreenToViewportPoint(Vector3 p)
 		{
 			Rect r = pixelRect;
 			return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z);

@@ -12,16 +12,13 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
-		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get { return Engine.frameCount; } }
 		static float fixedTime;
 
-		internal static void Reset() { time = deltaTime = fixedTime = realtimeSinceStartup = 0; timeScale = 1; }
+		internal static void Reset() { time = deltaTime = fixedTime = 0; timeScale = 1; }
 		internal static void BeginFrame()
 		{
 			deltaTime = frameStep * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += frameStep;
 		}
 		internal static bool FixedStepDue()
 		{
@@ -111,7 +108,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 		public static string absoluteURL { get { return string.Empty; } }
-		public static bool isEditor { get { return false; } }
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.SceneIndex(name)); }
 		public static bool CanStreamedLevelBeLoaded(int levelIndex) { return true; }

@@ -9,10 +9,9 @@ namespace UnityEngine
 	public class WWW
 	{
 		readonly byte[] data;
-		public string url { get; private set; }
+		readonly string url;
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
 
 		public WWW(string url)
 		{
@@ -29,7 +28,6 @@ namespace UnityEngine
 			this.url = url; data = body; this.error = error;
 		}
 
-		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return data == null ? string.Empty : Encoding.UTF8.GetString(data); } }
 
 		/// <summary>The body decoded as a PNG, or a small placeholder texture as Unity gives for bad data.</summary>
