@@ -21,41 +21,23 @@ namespace Player
 				new GameObject("Whiteout");
 			});
 			Add(Levels.Logos, () => {
-				Common(p);
-				Camera();
-				SceneLogos logos = new GameObject("Logos").AddComponent<SceneLogos>();
+				SceneLogos logos = Screen<SceneLogos>(p, "Logos");
 				logos.logoPartner = Logo("Partner Logo");
 				logos.logoEvnerix = Logo("Evnerix Logo");
 				logos.fadeEvnerixLogo = true;
 				logos.validUrls = new[] { "evvivan" };
 			});
-			Add(Levels.Loading, () => {
-				Common(p);
-				Camera();
-				new GameObject("Login").AddComponent<EvvivanLogin>();
-			});
+			Add(Levels.Loading, () => Screen<EvvivanLogin>(p, "Login"));
 			Add(Levels.Title, () => {
-				Common(p);
-				Camera camera = Camera();
-				camera.gameObject.AddComponent<SplatterCast>().splat = p.splat;
-				camera.gameObject.AddComponent<SpawnSplatter>().splat = p.splat;
-				new GameObject("Title").AddComponent<SceneTitle>();
+				Screen<SceneTitle>(p, "Title");
+				UnityEngine.Camera.main.gameObject.AddComponent<SplatterCast>().splat = p.splat;
+				UnityEngine.Camera.main.gameObject.AddComponent<SpawnSplatter>().splat = p.splat;
 				Props();
 			});
-			Add(Levels.Credits, () => {
-				Common(p);
-				Camera();
-				new GameObject("Credits").AddComponent<SceneCredits>();
-			});
-			Add(Levels.HighScores, () => {
-				Common(p);
-				Camera();
-				new GameObject("High Scores").AddComponent<SceneHighScores>();
-			});
+			Add(Levels.Credits, () => Screen<SceneCredits>(p, "Credits"));
+			Add(Levels.HighScores, () => Screen<SceneHighScores>(p, "High Scores"));
 			Add(Levels.PlayLevel, () => {
-				Common(p);
-				Camera();
-				ScenePlayLevel play = new GameObject("Play Level").AddComponent<ScenePlayLevel>();
+				ScenePlayLevel play = Screen<ScenePlayLevel>(p, "Play Level");
 				play.iconCampaign = Prefabs.Blank("Campaign");
 				play.iconSurvival = Prefabs.Blank("Survival");
 			});
@@ -83,11 +65,7 @@ namespace Player
 				Punisher("Left Wall", new Vector3(-8, 3, 0), new Vector3(1, 16, 4), -90);
 				new GameObject("AI Location") { tag = "AI Location" }.transform.position = new Vector3(5, 8, 0);
 			}));
-			Add(Levels.EditControl, () => {
-				Common(p);
-				Camera();
-				new GameObject("Level Select").AddComponent<SceneEditorController>();
-			});
+			Add(Levels.EditControl, () => Screen<SceneEditorController>(p, "Level Select"));
 			Add(Levels.Editor, () => {
 				Common(p);
 				Camera().transform.position = new Vector3(0, 3, -25);
@@ -112,11 +90,7 @@ namespace Player
 				Level(p, 6, level => level.AddComponent<LogicWebLoader>());
 				new GameObject("Preview").AddComponent<SceneEditorPreview>();
 			});
-			Add(Levels.UserLevels, () => {
-				Common(p);
-				Camera();
-				new GameObject("User Levels").AddComponent<SceneUserLevels>();
-			});
+			Add(Levels.UserLevels, () => Screen<SceneUserLevels>(p, "User Levels"));
 			Add(Levels.UserLevelPlay, () => {
 				Level(p, 6, level => {
 					level.GetComponent<GameLevel>().userLevel = true;
@@ -125,11 +99,15 @@ namespace Player
 				GameObject.Find("Displays").AddComponent<DisplayLevelFeedback>();
 			});
 			Add(17, "TestStrength", () => Level(p, 6, level => level.AddComponent<TestStrength>()));
-			Add(Levels.CampaignWin, () => {
-				Common(p);
-				Camera();
-				new GameObject("Campaign Win").AddComponent<SceneCampaignWin>();
-			});
+			Add(Levels.CampaignWin, () => Screen<SceneCampaignWin>(p, "Campaign Win"));
+		}
+
+		/// <summary>A menu scene: the common prefabs, a camera and the scene's one script.</summary>
+		static T Screen<T>(Prefabs p, string name) where T : MonoBehaviour
+		{
+			Common(p);
+			Camera();
+			return new GameObject(name).AddComponent<T>();
 		}
 
 		/// <summary>The parts every level scene holds; logic adds the level's own logic component.</summary>
