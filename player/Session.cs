@@ -61,10 +61,10 @@ namespace Player
 				case "hover": GUI.QueueHover(rest); Frames(1); return string.Empty;
 				case "type":
 					string text = rest.Length > args[0].Length ? rest.Substring(args[0].Length + 1) : string.Empty;
-					GUI.QueueType(int.Parse(args[0]), text);
+					bool field = GUI.QueueType(int.Parse(args[0]), text);
 					Input.FeedText(text);
 					Frames(1);
-					return string.Empty;
+					return field ? string.Empty : "no field " + args[0] + " on screen: typed as keys only";
 				case "key": Input.Feed(rest, true); Input.Feed(rest, false); Frames(2); return string.Empty;
 				case "hold": Input.Feed(rest, true); Frames(1); return string.Empty;
 				case "release": Input.Feed(rest, false); Frames(1); return string.Empty;

@@ -175,7 +175,7 @@ namespace UnityEngine
 		static void RunStarts()
 		{
 			for (int pass = 0; pass < 10; pass++) {
-				List<MonoBehaviour> waiting = Running().Where(b => !b.started && !b.destroyQueued && !b.gameObject.destroyQueued).ToList();
+				List<MonoBehaviour> waiting = Running().Where(b => !b.started && !b.destroyQueued && !b.transform.root.gameObject.destroyQueued).ToList();
 				if (waiting.Count == 0) return;
 				foreach (MonoBehaviour b in waiting) {
 					if (b.destroyed || b.started) continue;

@@ -37,7 +37,14 @@ namespace UnityEngine
 
 		public static void QueueClick(string text) { clickText = text; clicked = null; }
 		public static void QueueHover(string text) { hoverText = text; }
-		public static void QueueType(int field, string text) { typeField = field; typeText = text; }
+		/// <summary>Types into the field-th text field, if the last frame drew one; false if it did not.</summary>
+		public static bool QueueType(int field, string text)
+		{
+			if (!last.Any(n => HasField(n, field))) return false;
+			typeField = field; typeText = text;
+			return true;
+		}
+		static bool HasField(GUINode n, int field) { return n.kind == "field" && n.index == field || n.children.Any(c => HasField(c, field)); }
 		public static void QueueGrid(int grid, int index) { gridNumber = grid; gridIndex = index; }
 
 		internal static void BeginFrame() { frame = new List<GUINode>(); fields = grids = 0; }
