@@ -64,6 +64,7 @@ namespace Tests
 			s.Frames(60);
 			s.Do("click Play Next Level", "frames 5");
 			Assert.Contains("== You Win! ==", s.Screen());
+			Assert.Contains(56, EvvivanServer.achievements["alice"]);
 			Assert.Contains("== High Scores ==", s.Do("click OK", "frames 3", "screen"));
 		}
 

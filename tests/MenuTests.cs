@@ -44,6 +44,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AWebPlayerOffTheListedDomainsStaysOnTheLogos()
+		{
+			Session s = Start.Boot("Alice", "Blank");
+			s.Frames(2);
+			Evvivan.instance.isWebPlayer = true;
+			s.Frames(400);
+			Assert.Equal(1, Application.loadedLevel);
+		}
+
+		[Fact]
+		public void TheOtherBuildShowsTheMuteHintAndHidesPortalEntries()
+		{
+			Session s = Start.Boot("Alice");
+			Global.instance.build = EnumBuildTarget.Shockwave;
+			string menu = s.Do("frames 1", "screen");
+			Assert.Contains("Hint: Press S to mute the sound.", menu);
+			Assert.DoesNotContain("High Scores", menu);
+			Assert.DoesNotContain("Change User", menu);
+			Assert.Contains("[Credits]", menu);
+		}
+
+		[Fact]
 		public void GuestSeesLevelEditorGreyed()
 		{
 			Session s = Start.Boot(null);
