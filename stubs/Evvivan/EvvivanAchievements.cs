@@ -7,13 +7,9 @@ using UnityEngine;
 public class EvvivanAchievements : MonoBehaviour {
 	public static EvvivanAchievements instance;
 
+	/// <summary>Lives on the portal object, which Evvivan keeps across scenes or destroys as a copy.</summary>
 	public void Awake() {
-		if (instance) {
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		if (!instance) instance = this;
 	}
 
 	public IEnumerator Did(int achievement) {
