@@ -46,7 +46,6 @@ namespace UnityEngine
 			builders[index] = build;
 			sceneIndices[name] = index;
 		}
-		internal static bool HasScene(int index) { return builders.ContainsKey(index); }
 		internal static int SceneIndex(string name) { int i; return sceneIndices.TryGetValue(name, out i) ? i : -1; }
 		internal static string SceneName(int index) { return sceneIndices.FirstOrDefault(p => p.Value == index).Key; }
 
