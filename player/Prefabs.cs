@@ -1,6 +1,7 @@
 // The prefabs the inspector fields point at, built in code as engine assets (they get no
 // messages until instantiated).
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -33,7 +34,7 @@ namespace Player
 				balls = new[] { MakeBall("Ball Round"), MakeBall("Ball Spiky") };
 				popBlasts = Array.ConvertAll(colorNames, n => MakePopBlast(n));
 				textPop = MakeTextPop();
-				debugText = Child(new GameObject("Debug Text"), "Debug Text").gameObject.GetComponent<TextMesh>();
+				debugText = Text(new GameObject("Debug Text"));
 				launcher = MakeLauncher();
 				arrow = new GameObject("Velocity Arrow").AddComponent<LineRenderer>();
 				arrow.sharedMaterial = Mat("Velocity Arrow", Color.white);
@@ -57,14 +58,18 @@ namespace Player
 		public static Texture2D Blank(string name) { return new Texture2D(8, 8) { name = name }; }
 		public static Material Mat(string name, Color color) { return new Material(name, color); }
 
-		/// <summary>A text mesh with its renderer, as a child named name.</summary>
+		/// <summary>A text mesh with its renderer.</summary>
+		static TextMesh Text(GameObject go)
+		{
+			go.AddComponent<MeshRenderer>().sharedMaterial = Mat(go.name, Color.white);
+			return go.AddComponent<TextMesh>();
+		}
+
 		static TextMesh Child(GameObject parent, string name)
 		{
 			GameObject go = new GameObject(name);
-			if (parent.name != name) go.transform.parent = parent.transform;
-			else go = parent;
-			go.AddComponent<MeshRenderer>().sharedMaterial = Mat(name, Color.white);
-			return go.AddComponent<TextMesh>();
+			go.transform.parent = parent.transform;
+			return Text(go);
 		}
 
 		Ball MakeBall(string style)
@@ -155,7 +160,7 @@ namespace Player
 			GlobalGame game = go.AddComponent<GlobalGame>();
 			game.colors = colors;
 			game.colorsText = colors;
-			game.colorsBall = Array.ConvertAll(colorNames, n => Mat(n, colors[Array.IndexOf(colorNames, n)]));
+			game.colorsBall = Enumerable.Range(0, colors.Length).Select(i => Mat(colorNames[i], colors[i])).ToArray();
 			game.colorsFlash = Array.ConvertAll(colorNames, n => Mat(n + " Flash", Color.white));
 			game.prefabBalls = balls;
 			game.prefabPopBlast = popBlasts;

@@ -232,7 +232,7 @@ namespace Player
 			editorBall.lineRenderer.transform.parent = ball.transform;
 			ball.rigidbody.useGravity = false;
 			ball.rigidbody.drag = 50;
-			ball.renderer.material = Globals.game != null ? Globals.game.colorsBall[0] : p.globals.GetComponent<GlobalGame>().colorsBall[0];
+			ball.renderer.material = p.globals.GetComponent<GlobalGame>().colorsBall[0];
 			return editorBall;
 		}
 
