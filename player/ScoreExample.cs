@@ -21,7 +21,7 @@ namespace Player
 		public static string Run()
 		{
 			Engine.Reset();
-			EvvivanServer.Reset();
+			EvvivanServer.Load();
 			Prefabs p = new Prefabs();
 			ScoreKeeper keeper = null;
 			ScoreManager manager = null;

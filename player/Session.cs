@@ -16,7 +16,7 @@ namespace Player
 		public Session(string scene = null)
 		{
 			Engine.Reset();
-			EvvivanServer.Reset();
+			EvvivanServer.Load();
 			prefabs = new Prefabs();
 			Scenes.Register(this);
 			int index = scene == null ? 0 : SceneIndex(scene);

@@ -10,6 +10,7 @@ namespace Tests
 		[Fact]
 		public void ScoreLibraryExampleScoresChainsBonusesAndFormats()
 		{
+			Start.FreshBack();
 			string output = ScoreExample.Run();
 			Assert.Contains("match three: 800 points, combo 1", output);
 			Assert.Contains("match four: 1300 points, combo 2", output);
@@ -58,6 +59,7 @@ namespace Tests
 		[Fact]
 		public void PointsAreNormalisedDownAndUnknownTypesScoreUnmagnified()
 		{
+			Start.FreshBack();
 			ScoreExample.Run();
 			ScoreKeeper keeper = ScoreKeeper.instance;
 			Assert.Equal(100, keeper.ScoreEvent("bonus", "x", 149).points);

@@ -54,31 +54,25 @@ namespace Tests
 		[Fact]
 		public void LevelsSaveWithNewIdsListLoadAndKeepPictures()
 		{
-			string back = Path.Combine(Path.GetTempPath(), "splume-back-" + System.Guid.NewGuid());
-			System.Environment.SetEnvironmentVariable("EVVIVAN_BACK", back);
-			try {
-				Session s = Start.Boot("Alice");
-				LevelData level = new LevelData { title = "Mine", data = "0\t1\t0\t0\t0\t1\t2\t0\t0\t0\t1\t1\t0\n", status = 1 };
-				Globals.webTalk.StartCoroutine(Globals.webTalk.LevelSave(level));
-				s.Frames(3);
-				Assert.Equal(1, level.id);
-				Assert.Equal(240, new WWW("file://" + Path.Combine(back, "splume-levelpics", "1-80.png")).texture.height);
-				Assert.Equal(new[] { "-1", "no such level" }, Ask("splume_editor_save", "id", "5", "status", "0", "title", "x", "data", "", "authorHash", "alice"));
-				Evvivan.instance.profile.hash = "bob";
-				Assert.Equal(new[] { "-1", "not your level" }, Ask("splume_editor_save", "id", "1", "status", "0", "title", "x", "data", "", "authorHash", "bob"));
-				Globals.webTalk.StartCoroutine(Globals.webTalk.LevelsGetList("all"));
-				s.Frames(3);
-				Assert.Equal("Mine", Globals.webTalk.levelList[0].title);
-				Assert.Equal("Alice", Globals.webTalk.levelList[0].authorName);
-				Assert.Equal(320, Globals.webTalk.levelList[0].screenshot80.width);
-				LevelData loaded = new LevelData { id = 1 };
-				Globals.webTalk.StartCoroutine(Globals.webTalk.LevelLoad(loaded));
-				s.Frames(2);
-				Assert.Equal(level.data, loaded.data);
-			} finally {
-				System.Environment.SetEnvironmentVariable("EVVIVAN_BACK", null);
-				if (Directory.Exists(back)) Directory.Delete(back, true);
-			}
+			Session s = Start.Boot("Alice");
+			string back = Evvivan.BackFolder();
+			LevelData level = new LevelData { title = "Mine", data = "0\t1\t0\t0\t0\t1\t2\t0\t0\t0\t1\t1\t0\n", status = 1 };
+			Globals.webTalk.StartCoroutine(Globals.webTalk.LevelSave(level));
+			s.Frames(3);
+			Assert.Equal(1, level.id);
+			Assert.Equal(240, new WWW("file://" + Path.Combine(back, "splume-levelpics", "1-80.png")).texture.height);
+			Assert.Equal(new[] { "-1", "no such level" }, Ask("splume_editor_save", "id", "5", "status", "0", "title", "x", "data", "", "authorHash", "alice"));
+			Evvivan.instance.profile.hash = "bob";
+			Assert.Equal(new[] { "-1", "not your level" }, Ask("splume_editor_save", "id", "1", "status", "0", "title", "x", "data", "", "authorHash", "bob"));
+			Globals.webTalk.StartCoroutine(Globals.webTalk.LevelsGetList("all"));
+			s.Frames(3);
+			Assert.Equal("Mine", Globals.webTalk.levelList[0].title);
+			Assert.Equal("Alice", Globals.webTalk.levelList[0].authorName);
+			Assert.Equal(320, Globals.webTalk.levelList[0].screenshot80.width);
+			LevelData loaded = new LevelData { id = 1 };
+			Globals.webTalk.StartCoroutine(Globals.webTalk.LevelLoad(loaded));
+			s.Frames(2);
+			Assert.Equal(level.data, loaded.data);
 		}
 
 		[Fact]

@@ -16,20 +16,14 @@ namespace Tests
 			s.Do("key s", "click Share With Other Players", "click Save", "frames 2", "key m", "frames 3", "click Back to Title", "frames 3");
 		}
 
-		static string SignInAs(Session s, string player)
-		{
-			Environment.SetEnvironmentVariable("EVVIVAN_PLAYER", player);
-			s.Do("click Change User", "frames 100");
-			return s.Screen();
-		}
-
 		[Fact]
 		public void SharedLevelsAreListedPlayedAndRated()
 		{
 			Session s = Start.Boot("Alice");
 			Share(s, "Hanging Pair");
 			Share(s, "Second Pair");
-			Assert.Contains("Hello Bob!", SignInAs(s, "Bob"));
+			s = Start.Boot("Bob", back: Evvivan.BackFolder());
+			Assert.Contains("Hello Bob!", s.Screen());
 			string list = s.Do("click User Levels", "frames 5", "screen");
 			Assert.Contains("Hanging Pair", list);
 			Assert.Contains("Second Pair", list);

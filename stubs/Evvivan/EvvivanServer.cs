@@ -1,13 +1,15 @@
 // Stand-in for the portal's server: a small working replacement in the same process. It keeps
 // user levels (with their pictures under the back folder), ratings, leaderboards, profiles,
-// achievements, events and game logs in memory and answers each action in the line format the
-// scripts parse (first line -1 and a message on error). Every reply is computed from what was
-// stored.
+// achievements, events and game logs in one text file in the back folder, read at start and
+// written whenever a form changes it, so they last from one start to the next. It answers each
+// action in the line format the scripts parse (first line -1 and a message on error). Every reply
+// is computed from what was stored.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 public static class EvvivanServer {
 	public class Level { public int id, status; public string title, data, authorHash, authorName; }
@@ -15,23 +17,43 @@ public static class EvvivanServer {
 	public class Score { public string mode, player; public int level, score, balls; public float time; }
 	public class Event { public string player, type, text, data; public bool screenshot; }
 
-	public static readonly Dictionary<int, Level> levels = new Dictionary<int, Level>();
-	public static readonly Dictionary<int, Dictionary<string, Rating>> ratings = new Dictionary<int, Dictionary<string, Rating>>();
-	public static readonly List<Score> scores = new List<Score>();
-	public static readonly List<Event> events = new List<Event>();
-	public static readonly Dictionary<int, string> gameLogs = new Dictionary<int, string>();
-	public static readonly Dictionary<string, HashSet<int>> achievements = new Dictionary<string, HashSet<int>>();
-	static readonly Dictionary<string, Dictionary<string, int>> profiles = new Dictionary<string, Dictionary<string, int>>();
-	static readonly Dictionary<string, string> names = new Dictionary<string, string>();
-	static int nextLevel = 1, nextGame = 1;
+	/// <summary>Everything the server keeps, as it is written to the back folder.</summary>
+	public class Store {
+		public Dictionary<int, Level> levels = new Dictionary<int, Level>();
+		public Dictionary<int, Dictionary<string, Rating>> ratings = new Dictionary<int, Dictionary<string, Rating>>();
+		public List<Score> scores = new List<Score>();
+		public List<Event> events = new List<Event>();
+		public Dictionary<int, string> gameLogs = new Dictionary<int, string>();
+		public Dictionary<string, HashSet<int>> achievements = new Dictionary<string, HashSet<int>>();
+		public Dictionary<string, Dictionary<string, int>> profiles = new Dictionary<string, Dictionary<string, int>>();
+		public Dictionary<string, string> names = new Dictionary<string, string>();
+		public int nextLevel = 1, nextGame = 1;
+	}
+
+	static Store store = new Store();
+	public static Dictionary<int, Level> levels { get { return store.levels; } }
+	static Dictionary<int, Dictionary<string, Rating>> ratings { get { return store.ratings; } }
+	public static List<Score> scores { get { return store.scores; } }
+	public static List<Event> events { get { return store.events; } }
+	public static Dictionary<int, string> gameLogs { get { return store.gameLogs; } }
+	public static Dictionary<string, HashSet<int>> achievements { get { return store.achievements; } }
+	static Dictionary<string, Dictionary<string, int>> profiles { get { return store.profiles; } }
+	static Dictionary<string, string> names { get { return store.names; } }
 	/// <summary>While set, no request reaches the server and each fails with an error, as offline.</summary>
 	public static bool unreachable;
 
-	public static void Reset() {
-		levels.Clear(); ratings.Clear(); scores.Clear(); events.Clear(); gameLogs.Clear();
-		achievements.Clear(); profiles.Clear(); names.Clear();
-		nextLevel = nextGame = 1;
+	static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
+	static string StoreFile() { return Path.Combine(Evvivan.BackFolder(), "server-store.json"); }
+
+	/// <summary>Reads the store kept in the back folder, or starts an empty one where there is none.</summary>
+	public static void Load() {
+		store = File.Exists(StoreFile()) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(StoreFile()), json) : new Store();
 		unreachable = false;
+	}
+
+	static void Save() {
+		Directory.CreateDirectory(Evvivan.BackFolder());
+		File.WriteAllText(StoreFile(), JsonSerializer.Serialize(store, json));
 	}
 
 	public static Dictionary<string, int> LoadProfile(string player, string name) {
@@ -42,6 +64,7 @@ public static class EvvivanServer {
 
 	public static void SaveProfile(string player, Dictionary<string, int> ints) {
 		profiles[player] = new Dictionary<string, int>(ints);
+		Save();
 	}
 
 	static string Field(Dictionary<string, string> fields, string name) {
@@ -62,8 +85,16 @@ public static class EvvivanServer {
 		return ratings.TryGetValue(id, out r) ? r.Count : 0;
 	}
 
-	/// <summary>Answers one submitted form for the signed-in player.</summary>
+	static readonly string[] reads = { "splume_list_levels", "splume_editor_load", "splume_get_leaderboards", "splume_get_rating" };
+
+	/// <summary>Answers one submitted form for the signed-in player; a form that may change the store writes it.</summary>
 	public static string Handle(string action, string player, Dictionary<string, string> fields, Dictionary<string, byte[]> files) {
+		string answer = Answer(action, player, fields, files);
+		if (!reads.Contains(action)) Save();
+		return answer;
+	}
+
+	static string Answer(string action, string player, Dictionary<string, string> fields, Dictionary<string, byte[]> files) {
 		try {
 			switch (action) {
 				case "splume_list_levels": return ListLevels(Field(fields, "authorHash"));
@@ -101,7 +132,7 @@ public static class EvvivanServer {
 					return "1\n" + Num(Average(id)) + "\n" + Votes(id);
 				}
 				case "player_new_game": {
-					int id = nextGame++;
+					int id = store.nextGame++;
 					gameLogs[id] = string.Empty;
 					return "1\n" + id;
 				}
@@ -142,7 +173,7 @@ public static class EvvivanServer {
 		int id = Int(fields, "id");
 		Level level;
 		if (id == -1) {
-			level = new Level { id = nextLevel++, authorHash = Field(fields, "authorHash"), authorName = Name(Field(fields, "authorHash")) };
+			level = new Level { id = store.nextLevel++, authorHash = Field(fields, "authorHash"), authorName = Name(Field(fields, "authorHash")) };
 			levels[level.id] = level;
 		} else if (!levels.TryGetValue(id, out level)) return "-1\nno such level";
 		else if (level.authorHash != player) return "-1\nnot your level";
