@@ -9,6 +9,8 @@ namespace Tests
 	public class SurvivalTests
 	{
 		static float Plunger(string name) { return GameObject.Find(name).transform.localPosition.y; }
+		/// <summary>How far along push the board's rearmost anchored ball stands.</summary>
+		static float BoardBack(Vector3 push) { return BallManager.instance.balls.Where(b => !b.ghost && b.anchored).Min(b => Vector3.Dot(b.transform.position, push)); }
 		static int NonGhostBalls() { return BallManager.instance.balls.Count(b => !b.ghost); }
 		static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
 
@@ -19,6 +21,7 @@ namespace Tests
 			s.Do("click Play Game", "frames 2", "click Survival", "frames 5");
 			Assert.Contains("Surival Mode", s.Screen());
 			s.Frames(300);
+			float back = BoardBack(-Vector3.up), start = Plunger("Ceiling");
 			Assert.Contains("Next wave in 3 seconds!", s.Until("Next wave in 3 seconds!"));
 			Assert.Contains("Next wave in 2 seconds!", s.Until("Next wave in 2 seconds!", 60));
 			Assert.Contains("Next wave in 1 second!", s.Until("Next wave in 1 second!", 60));
@@ -30,6 +33,7 @@ namespace Tests
 			Assert.Equal(2, Get<int>(logic, "spawnTimerBalls"));
 			float moved = Plunger("Ceiling");
 			Assert.True(moved > 0);
+			Assert.True(BoardBack(-Vector3.up) > back + (moved - start) * 0.9f);
 			Globals.score.ScoreEvent("Match", 6, 0, Vector3.zero);
 			Assert.Contains("6x Match! Next wave reduced!", s.Do("frames 2", "screen"));
 			Assert.Equal(1, Get<int>(logic, "spawnTimerBalls"));
@@ -83,9 +87,11 @@ namespace Tests
 				DisplayTimeDefault display = GameObject.Find("Displays").GetComponent<DisplayTimeDefault>();
 				Assert.Equal(24, Get<int>(display, "secondsLeft"));
 				Assert.Equal(0, Plunger(wall));
+				Vector3 push = level == "Bobble Drop" ? -Vector3.up : Vector3.right;
+				float back = BoardBack(push);
 				s.Frames(1300);
 				Assert.True(Plunger(wall) > 0.9f);
-				Vector3 push = level == "Bobble Drop" ? -Vector3.up : Vector3.right;
+				Assert.True(BoardBack(push) > back + Plunger(wall) * 0.9f);
 				Assert.True(Vector3.Dot(GameObject.Find(wall).transform.position, push) > Vector3.Dot(GameObject.Find(wall + " Mount").transform.position, push));
 			}
 		}

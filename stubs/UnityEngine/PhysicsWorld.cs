@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics engine, plain but real: bodies integrate velocity under gravity,
 // drag and added forces; spheres and boxes touch, raising OnCollisionEnter once per new contact
 // and OnTriggerEnter/OnTriggerExit; a body stops against what it hits; bodies joined by hinges
-// move as one rigid group, held by a kinematic member (following it when a script moves it);
+// move as one rigid group, held by a kinematic member and following it when a script moves it
+// (of several, the one a script moved since the last step holds; while none moves, the holder stays);
 // springs pull; raycasts hit spheres and boxes.
 using System;
 using System.Collections.Generic;
@@ -19,8 +20,10 @@ namespace UnityEngine
 		static readonly HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 		static readonly HashSet<Tuple<Collider, Collider>> overlapping = new HashSet<Tuple<Collider, Collider>>();
 		static readonly Dictionary<Rigidbody, Group> groupOf = new Dictionary<Rigidbody, Group>();
+		/// <summary>Where each kinematic body stood after the last step, so a script's move shows.</summary>
+		static Dictionary<Rigidbody, Tuple<Vector3, Quaternion>> poses = new Dictionary<Rigidbody, Tuple<Vector3, Quaternion>>();
 
-		static void ClearWorld() { holds.Clear(); touching.Clear(); overlapping.Clear(); groupOf.Clear(); }
+		static void ClearWorld() { holds.Clear(); touching.Clear(); overlapping.Clear(); groupOf.Clear(); poses.Clear(); }
 
 		static bool Live(Component c) { return c != null && !c.destroyed && c.gameObject.activeInHierarchy; }
 
@@ -42,7 +45,12 @@ namespace UnityEngine
 			foreach (SpringJoint s in joints.OfType<SpringJoint>()) Pull(s);
 			foreach (Group g in groups) Move(g, dt);
 			Contacts(colliders, dt);
+			poses = bodies.Where(b => b.isKinematic).ToDictionary(b => b, Pose);
 		}
+
+		static Tuple<Vector3, Quaternion> Pose(Rigidbody b) { return Tuple.Create(b.transform.position, b.transform.rotation); }
+
+		static bool Moved(Rigidbody b) { return poses.ContainsKey(b) && !poses[b].Equals(Pose(b)); }
 
 		static List<Group> BuildGroups(List<Rigidbody> bodies, List<Joint> joints)
 		{
@@ -65,7 +73,9 @@ namespace UnityEngine
 			Dictionary<Rigidbody, Group> old = new Dictionary<Rigidbody, Group>(groupOf);
 			groupOf.Clear();
 			foreach (Group g in byRoot.Values) {
-				g.anchor = g.bodies.FirstOrDefault(b => b.isKinematic);
+				List<Rigidbody> kinematic = g.bodies.Where(b => b.isKinematic).ToList();
+				Rigidbody holder = g.bodies.Where(old.ContainsKey).Select(b => old[b].anchor).FirstOrDefault(kinematic.Contains);
+				g.anchor = kinematic.FirstOrDefault(Moved) ?? holder ?? kinematic.FirstOrDefault();
 				g.held = g.anchor != null || g.bodies.Any(world.Contains);
 				float mass = g.bodies.Sum(b => b.mass);
 				g.velocity = mass > 0 ? g.bodies.Aggregate(Vector3.zero, (v, b) => v + b.velocity * b.mass) / mass : Vector3.zero;
@@ -89,11 +99,12 @@ namespace UnityEngine
 					Hold h;
 					if (!holds.TryGetValue(b, out h)) {
 						holds[b] = h = new Hold { anchor = g.anchor };
-						h.localPosition = g.anchor != null ? g.anchor.transform.InverseTransformPoint(b.transform.position) : b.transform.position;
-						h.localRotation = g.anchor != null ? Quaternion.Inverse(g.anchor.transform.rotation) * b.transform.rotation : b.transform.rotation;
+						Tuple<Vector3, Quaternion> from = g.anchor == null ? Tuple.Create(Vector3.zero, Quaternion.identity) : poses.ContainsKey(g.anchor) ? poses[g.anchor] : Pose(g.anchor);
+						h.localPosition = Quaternion.Inverse(from.Item2) * (b.transform.position - from.Item1);
+						h.localRotation = Quaternion.Inverse(from.Item2) * b.transform.rotation;
 					}
 					if (g.anchor != null) {
-						b.transform.position = g.anchor.transform.TransformPoint(h.localPosition);
+						b.transform.position = g.anchor.transform.position + g.anchor.transform.rotation * h.localPosition;
 						b.transform.rotation = g.anchor.transform.rotation * h.localRotation;
 					}
 				}
