@@ -29,7 +29,7 @@ namespace Player
 		public Prefabs()
 		{
 			Engine.MakeAsset(() => {
-				skin = new GUISkin { name = "Splume Skin" };
+				skin = new GUISkin { name = "Game Skin" };
 				eyes = new[] { Mat("Eyes Open", Color.white), Mat("Eyes Closed", Color.white), Mat("Eyes Happy", Color.white), Mat("Eyes Angry", Color.white) };
 				balls = new[] { MakeBall("Ball Round"), MakeBall("Ball Spiky") };
 				popBlasts = Array.ConvertAll(colorNames, n => MakePopBlast(n));

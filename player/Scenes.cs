@@ -132,6 +132,7 @@ namespace Player
 			manager.colorTotal = colorTotal;
 			manager.fireIDs = new[] { 0, 1 };
 			manager.boardIDs = new[] { 0, 1 };
+			manager.balls = new Ball[0];
 			logic(level);
 			GameObject displays = new GameObject("Displays") { tag = "Level Display" };
 			displays.AddComponent<DisplayIntroDefault>().enabled = false;

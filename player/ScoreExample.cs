@@ -53,6 +53,9 @@ namespace Player
 			float levelTime = keeper.scoresLevel.time;
 			Messenger.use.Send("game", new MessageNewLevel());
 			output.AppendFormat("game total {0}, level total {1} before and {2} after MessageNewLevel\n", keeper.scoresGame.total, levelTotal, keeper.scoresLevel.total);
+			int gameTotal = keeper.scoresGame.total;
+			Messenger.use.Send("game", new MessageNewGame());
+			output.AppendFormat("game total {0} before and {1} after MessageNewGame\n", gameTotal, keeper.scoresGame.total);
 			output.AppendFormat("descriptions: \"{0}\", \"{1}\", \"{2}\"\n", keeper.GetDescription("match", "three"), keeper.GetDescription("drop"), keeper.GetDescription("bonus", "perfect"));
 			ScoreDisplayList list = new ScoreDisplayList();
 			list.Add(new ScoreDisplay(levelTotal, "points", "Points"));
@@ -64,6 +67,8 @@ namespace Player
 			list.SortByName();
 			output.Append("by name:").Append(Describe(list)).AppendLine();
 			output.AppendFormat("list total {0:#,0.##}\n", list.total);
+			list.Shuffle();
+			output.AppendFormat("shuffled:{0} list total {1:#,0.##}\n", Describe(list), list.total);
 			return output.ToString();
 		}
 

@@ -1,10 +1,10 @@
-using System.Collections;
+using UnityEngine;
 
 /// <summary>
-/// Named values to watch while debugging, grouped under the section that Begin opens.
+/// Named values to watch while debugging, grouped under the section that Begin opens: each value
+/// Add receives goes to the log as a line of its own, under its section's title.
 /// </summary>
 public static class DebugWatch {
-	public static Hashtable values = new Hashtable();
 	private static string section = string.Empty;
 
 	public static void Begin( string title ) {
@@ -12,7 +12,7 @@ public static class DebugWatch {
 	}
 
 	public static void Add( string name, object value ) {
-		values[section + name] = value;
+		Debug.Log(section + name + " = " + value);
 	}
 
 	public static void End() {

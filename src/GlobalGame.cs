@@ -175,6 +175,7 @@ public class GlobalGame : MonoBehaviour {
 	public void FlowUserPlay() {
 		currentMode = 2;
 		currentLevelName = currentEditorLevel.title;
+		Globals.score.NewLevel();
 		
 		StartCoroutine(StreamByID(13));		
 	}

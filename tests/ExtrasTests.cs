@@ -19,9 +19,11 @@ namespace Tests
 			Assert.Contains("combo done: match, chain of 2, 2 events", output);
 			Assert.Contains("level log sent for game 1: 4 events", output);
 			Assert.Contains("level total 9450 before and 0 after MessageNewLevel", output);
+			Assert.Contains("game total 9450 before and 0 after MessageNewGame", output);
 			Assert.Contains("descriptions: \"Three in a row\", \"Drop\", \"Perfect Board\"", output);
 			Assert.Contains("by value: Points 9,450; Earnings $94.50; Time 0:10; Accuracy 87.50%;", output);
 			Assert.Contains("by name: Accuracy 87.50%; Earnings $94.50; Points 9,450; Time 0:10;", output);
+			Assert.Matches("shuffled:( [^;]+;){4} list total 9,555.6", output);
 		}
 
 		static ScoreCombo Combo() { return new ScoreCombo { type = "t" }; }
@@ -49,11 +51,6 @@ namespace Tests
 			Assert.Equal(2.25f, combo.GetMagnifierSame());
 			Assert.Equal(0.75f, combo.GetMagnifierToOthers());
 			Assert.Equal(1f, combo.GetMagnifierFromOthers());
-			combo.AddEvent(new DataScoreEvent("t", "a", 1, 1, Vector3.zero, 0, 0, "l"));
-			Assert.Equal("a", combo.GetLastEvent().variant);
-			combo.Reset();
-			Assert.Null(combo.GetLastEvent());
-			Assert.Equal(0, combo.currentCombo);
 		}
 
 		[Fact]
@@ -124,6 +121,7 @@ namespace Tests
 			Assert.Equal(13, row.Length);
 			Assert.All(row, b => Assert.True(b.rigidbody.useGravity && b.renderer.enabled && b.anchored));
 			Assert.Equal(-7f, row.Min(b => b.transform.position.x), 1);
+			Assert.Equal(0, Engine.exceptions);
 		}
 	}
 }

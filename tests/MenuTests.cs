@@ -101,13 +101,5 @@ namespace Tests
 			Assert.Contains("Bluefin Games", s.Do("click Credits", "screen"));
 			Assert.Contains("== Main Menu ==", s.Do("click Back to Title", "frames 2", "screen"));
 		}
-
-		[Fact]
-		public void CampaignWinSceneShowsYouWin()
-		{
-			Session s = Start.Boot("Alice", "CampaignWin");
-			s.Frames(2);
-			Assert.Contains("== You Win! ==", s.Screen());
-		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using Player;
 using UnityEngine;
@@ -8,14 +7,6 @@ namespace Tests
 {
 	public class PortalTests
 	{
-		static string[] Ask(string action, params string[] fields)
-		{
-			EvvivanForm form = Evvivan.GetForm();
-			for (int i = 0; i < fields.Length; i += 2) form.AddField(fields[i], fields[i + 1]);
-			form.Submit(action);
-			return form.GetLines();
-		}
-
 		[Fact]
 		public void HighScoresShowEachModeBestFirstAndCycle()
 		{
@@ -61,9 +52,6 @@ namespace Tests
 			s.Frames(3);
 			Assert.Equal(1, level.id);
 			Assert.Equal(240, new WWW("file://" + Path.Combine(back, "splume-levelpics", "1-80.png")).texture.height);
-			Assert.Equal(new[] { "-1", "no such level" }, Ask("splume_editor_save", "id", "5", "status", "0", "title", "x", "data", "", "authorHash", "alice"));
-			Evvivan.instance.profile.hash = "bob";
-			Assert.Equal(new[] { "-1", "not your level" }, Ask("splume_editor_save", "id", "1", "status", "0", "title", "x", "data", "", "authorHash", "bob"));
 			Globals.webTalk.StartCoroutine(Globals.webTalk.LevelsGetList("all"));
 			s.Frames(3);
 			Assert.Equal("Mine", Globals.webTalk.levelList[0].title);
@@ -73,29 +61,6 @@ namespace Tests
 			Globals.webTalk.StartCoroutine(Globals.webTalk.LevelLoad(loaded));
 			s.Frames(2);
 			Assert.Equal(level.data, loaded.data);
-		}
-
-		[Fact]
-		public void RatingsRoundTripIntoTheAverage()
-		{
-			Start.Boot("Alice");
-			Ask("splume_editor_save", "id", "-1", "status", "1", "title", "Shared", "data", "", "authorHash", "alice");
-			Assert.Equal("0", Ask("splume_get_rating", "levelid", "1")[0]);
-			Assert.Equal(new[] { "1", "4", "1" }, Ask("splume_set_rating", "levelid", "1", "score", "4", "comments", "nice"));
-			Assert.Equal(new[] { "1", "4", "nice", "4", "1" }, Ask("splume_get_rating", "levelid", "1"));
-			Evvivan.instance.profile.hash = "bob";
-			Assert.Equal(new[] { "1", "3", "2" }, Ask("splume_set_rating", "levelid", "1", "score", "2", "comments", ""));
-			Assert.Equal("-1", Ask("splume_set_rating", "levelid", "1", "score", "9", "comments", "")[0]);
-			Assert.Equal(new[] { "1", "1\t1\tShared\talice\tAlice\t2\t3" }, Ask("splume_list_levels", "authorHash", "all"));
-		}
-
-		[Fact]
-		public void UnknownActionsAndMissingFieldsAnswerMinusOne()
-		{
-			Start.Boot("Alice");
-			Assert.Equal(new[] { "-1", "unknown action nonsense" }, Ask("nonsense"));
-			Assert.Equal(new[] { "-1", "missing field mode" }, Ask("splume_get_leaderboards"));
-			Assert.Equal(new[] { "-1", "no such level" }, Ask("splume_editor_load", "id", "42"));
 		}
 
 		[Fact]

@@ -51,7 +51,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void GuestsSeeNoRatingControlsAndUnratedLevelsShowNone()
+		public void GuestsSeeNoRatingControlsUnratedLevelsShowNoneAndEachPlayScoresAnew()
 		{
 			Session s = Start.Boot(null);
 			EvvivanServer.LoadProfile("alice", "Alice");
@@ -60,12 +60,14 @@ namespace Tests
 				{ "data", "0\t1\t0\t0\t0\t-2\t9.5\t0\t0\t0\t1\t1\n1\t1\t0\t0\t0\t-1\t9.5\t0\t0\t0\t1\t1\n" } }, new Dictionary<string, byte[]>());
 			string list = s.Do("click User Levels", "frames 5", "screen");
 			Assert.Contains("Plain\n    By Alice\n     stars (0 votes)", list);
-			s.Do("click Plain", "frames 260");
-			GameLevel.instance.LevelLose();
-			string feedback = s.Do("frames 5", "screen");
+			string[] win = { "click Plain", "frames 260", "aim -1.5 8.3", "frames 3", "press", "unpress", "frames 120", "screen" };
+			string feedback = s.Do(win);
 			Assert.Contains("== User Level Feedback ==", feedback);
 			Assert.DoesNotContain("Rate Level", feedback);
 			Assert.DoesNotContain("Submit Rating", feedback);
+			string score = feedback.Split('\n').First(l => l.Contains("Level Score:"));
+			s.Do("click Play Next Level", "frames 5");
+			Assert.Contains(score, s.Do(win));
 		}
 	}
 }

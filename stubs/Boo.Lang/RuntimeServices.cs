@@ -47,7 +47,6 @@ namespace Boo.Lang.Runtime
 
 		public static string op_Addition(string left, string right) { return left + right; }
 		public static string op_Addition(string left, object right) { return left + right; }
-		public static string op_Addition(object left, string right) { return left + right; }
 
 		/// <summary>UnityScript's ==: numbers compare by value whatever their boxed type.</summary>
 		public static bool EqualityOperator(object left, object right)

@@ -23,7 +23,6 @@ namespace UnityEngine
 		static GUISkin current, builtin;
 		public static GUISkin skin { get { return current ?? (builtin = builtin ?? new GUISkin()); } set { current = value; } }
 		public static Color color = Color.white;
-		public static bool enabled = true;
 		public static string tooltip = string.Empty;
 
 		internal static List<GUINode> frame = new List<GUINode>(), last = new List<GUINode>();
@@ -48,7 +47,7 @@ namespace UnityEngine
 		public static void QueueGrid(int grid, int index) { gridNumber = grid; gridIndex = index; }
 
 		internal static void BeginFrame() { frame = new List<GUINode>(); fields = grids = 0; }
-		internal static void BeginCall() { current = null; color = Color.white; enabled = true; open.Clear(); tooltip = string.Empty; }
+		internal static void BeginCall() { current = null; color = Color.white; open.Clear(); tooltip = string.Empty; }
 		internal static void EndCall() { open.Clear(); }
 		internal static void EndFrame()
 		{
@@ -111,7 +110,6 @@ namespace UnityEngine
 
 		static string Shown(GUIContent content) { return content.text != string.Empty ? content.text : content.image != null ? content.image.name : string.Empty; }
 
-		public static void Label(Rect position, string text) { Label(position, text, skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { GUILayout.Label(text, style); }
 
 		/// <summary>The last frame's GUI as indented text.</summary>
@@ -205,7 +203,6 @@ namespace UnityEngine
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Toggle(value, text); }
 
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Grid(selected, texts); }
-		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) { return GUI.Grid(selected, texts); }
 		public static int SelectionGrid(int selected, Texture[] images, int xCount, GUIStyle style, params GUILayoutOption[] options)
 		{
 			return GUI.Grid(selected, images.Select(i => i != null ? i.name : string.Empty).ToArray());
@@ -215,7 +212,6 @@ namespace UnityEngine
 		public static void FlexibleSpace() { }
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { GUI.Push(GUI.Add("row", string.Empty)); }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { BeginHorizontal(options); }
 		public static void EndHorizontal() { GUI.Pop(); }
 		public static void BeginVertical(params GUILayoutOption[] options) { GUI.Push(GUI.Add("group", string.Empty)); }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { BeginVertical(options); }
@@ -236,7 +232,7 @@ namespace UnityEngine
 		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, MiddleRight, LowerCenter }
 
 	[Serializable]
 	public class GUIStyleState

@@ -51,7 +51,7 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 		[SerializeField] bool m_Enabled = true;
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool enabled { get { return m_Enabled; } }
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
@@ -84,7 +84,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct JointSpring { public float spring, damper, targetPosition; }
+	public struct JointSpring { public float spring, damper; }
 
 	public class Joint : Component
 	{
@@ -139,7 +139,6 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{

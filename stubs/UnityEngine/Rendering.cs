@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		[SerializeField] internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		internal readonly Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
-		public Material() { }
 		public Material(string name, Color color) { this.name = name; this.color = color; }
 		public Material(Material source)
 		{
@@ -185,7 +184,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		[SerializeField] string m_Text = string.Empty;
-		public TextAsset() { }
 		public TextAsset(string name, string text) { this.name = name; m_Text = text; }
 		public string text { get { return m_Text; } }
 	}
@@ -241,12 +239,10 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public float minSize = 0.1f, maxSize = 0.1f, minEnergy = 1, maxEnergy = 1;
-		public bool emit = true;
 		public Vector3 worldVelocity;
 		List<Particle> list = new List<Particle>();
 		public int particleCount { get { return list.Count; } }
 		public Particle[] particles { get { return list.ToArray(); } set { list = new List<Particle>(value); } }
-		public void Emit() { Emit(1); }
 		public void Emit(int count)
 		{
 			for (int i = 0; i < count; i++)
@@ -270,7 +266,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, nearClipPlane = 0.3f;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public Rect pixelRect
 		{

@@ -28,7 +28,6 @@ namespace UnityEngine
 			this.url = url; data = body; this.error = error;
 		}
 
-		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return data == null ? string.Empty : Encoding.UTF8.GetString(data); } }
 
 		/// <summary>The body decoded as a PNG, or a small placeholder texture as Unity gives for bad data.</summary>
