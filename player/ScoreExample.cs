@@ -43,8 +43,7 @@ namespace Player
 			Step(10);
 			Log(output, keeper.ScoreEvent("match", "four", 1000));
 			Log(output, keeper.ScoreEvent("drop", string.Empty, 2049));
-			keeper.Bonus("perfect");
-			output.AppendFormat("bonus perfect: {0} points\n", ((DataScoreEvent)keeper.scoresLevel.scoreEvents[keeper.scoresLevel.scoreEvents.Count - 1]).points);
+			Log(output, keeper.Bonus("perfect"));
 			Step(500);
 			output.Append(manager.report);
 			keeper.SendLevelLog();

@@ -154,9 +154,9 @@ public class BallManager : MonoBehaviour {
 		if (scale == -1)
 			scale = UnityEngine.Random.Range(scaleMin,scaleMax);
 		ball.transform.localScale = Vector3.one * scale;
-		// Density is applied after the scale change, so mass follows the new size and replaces the
-		// mass of 10 set for colour 6.
-		ball.rigidbody.SetDensity(2);	
+		// Density is applied after the scale change, so mass follows the new size; colour 6 keeps
+		// its mass of 10.
+		if (color != 6) ball.rigidbody.SetDensity(2);	
 		
 		// hardcode dynamite, bomb, poison to anchored
 		if ((color == 7) || (color == 8)) {

@@ -19,10 +19,10 @@ public class EditDialog : MonoBehaviour {
 		setupBall = EditManager.instance.selectedBall;
 		ballStyle = setupBall.style.ToString();
 		ballColor = setupBall.color.ToString();
-		ballRotation = setupBall.transform.eulerAngles.z.ToString();
-		ballScale = setupBall.transform.localScale.x.ToString();
-		ballvx = setupBall.initialVelocity.x.ToString();
-		ballvy = setupBall.initialVelocity.y.ToString();
+		ballRotation = setupBall.transform.eulerAngles.z.ToString(NumberFormatInfo.InvariantInfo);
+		ballScale = setupBall.transform.localScale.x.ToString(NumberFormatInfo.InvariantInfo);
+		ballvx = setupBall.initialVelocity.x.ToString(NumberFormatInfo.InvariantInfo);
+		ballvy = setupBall.initialVelocity.y.ToString(NumberFormatInfo.InvariantInfo);
 		winRect = Helpers.RectCentered(200,175);
 		title = "Settings for "+setupBall.gameObject.name;
 	}

@@ -572,6 +572,8 @@ public class EditManager : MonoBehaviour {
 				nextBall.id = int.Parse (points[0], CultureInfo.InvariantCulture);
 				nextBall.color = int.Parse (points[1], CultureInfo.InvariantCulture);
 				nextBall.style = int.Parse (points[2], CultureInfo.InvariantCulture);
+				nextBall.styleChanged = true;
+				nextBall.colorChanged = true;
 				nextBall.initialVelocity = new Vector3 (float.Parse (points[3], CultureInfo.InvariantCulture), float.Parse (points[4], CultureInfo.InvariantCulture), 0);
 				// Load format, tab-separated per line: 0 id, 1 colour, 2 style, 3-4 velocity x,y,
 				// 5-6 position x,y (read below), 7-10 rotation x,y,z,w, 11 uniform scale. Velocity

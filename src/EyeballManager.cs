@@ -120,8 +120,8 @@ public class EyeballManager : MonoBehaviour
 								}
 							}
 							if(!destExists) {
-								// Falls back to a direction vector, not a world point.
-								lookAtTarget = parent.transform.forward;
+								// Falls back to the point one unit along the facing.
+								lookAtTarget = transform.position + parent.transform.forward;
 							}
 						} else {
 							lookAtTarget = autoTarget;
@@ -159,7 +159,7 @@ public class EyeballManager : MonoBehaviour
 		// Look at where you're facing if you're not facing anywhere else
 		if(!looking)
 			if(parent.ghost || parent.fresh)
-				lookAtTarget = parent.transform.forward;
+				lookAtTarget = transform.position + parent.transform.forward;
 		
 		
 		// Look at target
@@ -232,7 +232,7 @@ public class EyeballManager : MonoBehaviour
 	public  void  StopExpression (){
 		
 		expressioning = false;
-		// Ending an expression always reopens the eyes and restarts the open interval.
+		// Ending an expression reopens living eyes and restarts their open interval.
 		Unblink ();
 	}
 	private  void  Blink (){
@@ -240,6 +240,8 @@ public class EyeballManager : MonoBehaviour
 		nextBlink = Random.Range(minTimeBlinking,maxTimeBlinking);
 	}
 	private  void  Unblink (){
+		if(dead) // Dead eyes stay closed
+			return;
 		renderer.material = eyeballOpen;
 		nextBlink = Random.Range(minTimeTillBlink,maxTimeTillBlink);
 	}

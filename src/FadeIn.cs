@@ -27,8 +27,8 @@ public class FadeIn : MonoBehaviour
 		renderer.material.color = color;
 		yield return new WaitForSeconds(waitTime);
 		// The object is left fully transparent, not destroyed.
-		while(alpha > 0.0f){
-			temp = alpha;
+		while(temp > 0.0f){
+			temp = Mathf.Clamp01(alpha);
 			color = renderer.material.color;
 			color.a = temp;
 			renderer.material.color = color;

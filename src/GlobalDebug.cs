@@ -14,9 +14,8 @@ public class GlobalDebug : MonoBehaviour {
 	void Update(){
 	//keyboard Debugging
 		inputText = inputText + Input.inputString;
- 		// Keeps the first 50 characters; once full, new input is dropped and the trigger can no
- 		// longer match.
- 		if(inputText.Length>50) inputText= inputText.Substring(0,50);
+ 		// Keeps the last 50 characters, so the newest input can still end with the trigger.
+ 		if(inputText.Length>50) inputText= inputText.Substring(inputText.Length-50);
 		if(inputText.Length>=inputTrigger.Length) {
 			// The panel turns on when the typed text ends with the trigger word and stays on.
 			if( inputText.Substring(inputText.Length-inputTrigger.Length,inputTrigger.Length)== inputTrigger)

@@ -266,11 +266,12 @@ public class GlobalWebTalk : MonoBehaviour
 		if (disabledWeb) {
 			UnityEngine.Debug.LogError("In LevelLoad() with disabledWeb");
 		}
-		// Marks loading but this method never clears the flag.
+		// Marks loading until the reply arrives.
 		levelListLoading = true;
 		EvvivanForm formLevelGet = Evvivan.GetForm();
 		formLevelGet.AddField("id", level.id);
 		yield return formLevelGet.Submit("splume_editor_load");
+		levelListLoading = false;
 		string[] lines = formLevelGet.GetLines();
 		if (lines[0] != "-1") {
 			level.id = int.Parse(lines[1], CultureInfo.InvariantCulture.NumberFormat);

@@ -63,6 +63,8 @@ public class SceneHighScores : MonoBehaviour
 		form.AddField("mode", gameModes[mode]);
 		
 		yield return form.Submit("splume_get_leaderboards");
+		// A reply for a mode the player has already left is dropped.
+		if (mode != currentMode) yield break;
 		
 		if (form.www.error != null) 
 			hsContents = "Error retrieving scores list. " + form.www.error;
@@ -98,8 +100,8 @@ public class SceneHighScores : MonoBehaviour
 				// modes gives 3.
 				currentMode = (currentMode + gameModes.Length - 1) % gameModes.Length;
 			    currentTitle = gameModes[currentMode];
-			    // A quick second click starts another fetch; whichever finishes last sets the
-			    // list.
+			    // A quick second click starts another fetch; only the current mode's reply sets
+			    // the list.
 			    StartCoroutine(getHighScores(currentMode));
 			}
 			GUILayout.Label(currentTitle, GUILayout.ExpandWidth(true));

@@ -78,8 +78,8 @@ public class ScoreCombo {
 	}
 
 	/// <summary>
-	/// Clears the chain and its events but leaves currentTime alone; the keeper calls this only
-	/// once the time has already reached zero.
+	/// Clears the chain and its events but leaves currentTime alone; the keeper calls this once
+	/// the time has reached zero, and on a new level, where it then sets the time to zero.
 	/// </summary>
 	public void Reset() {
 		currentCombo = 0;

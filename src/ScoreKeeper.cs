@@ -93,7 +93,7 @@ public class ScoreKeeper : MonoBehaviour {
 		scoresLevel = new DataScores(this);
 	
 		foreach ( ScoreCombo combo in combos ) {
-			combo.currentCombo = 0;
+			combo.Reset();
 			combo.currentTime = 0;
 		}
 	}
@@ -205,8 +205,7 @@ public class ScoreKeeper : MonoBehaviour {
 		DataScoreBonus bonus = (DataScoreBonus)bonusesLookup[name];
 		if( bonus == null ) { Debug.LogWarning("No bonus found: "+name); return null; }
 		
-		Bonus(name, bonus.points);
-		return null;
+		return Bonus(name, bonus.points);
 	}
 
 	/// <summary>
@@ -217,7 +216,7 @@ public class ScoreKeeper : MonoBehaviour {
 		if( bonusesLookup[name] == null ) Debug.LogWarning("Scoring an unknown bonus: "+name);
 		
 		DataScoreEvent dsEvent = ScoreEvent("bonus", name, points);
-		return null;
+		return dsEvent;
 	}
 
 

@@ -24,9 +24,9 @@ public class SpringDraw : MonoBehaviour {
 		springJoint.damper = damper;
 		springJoint.minDistance = minDistance;
 		springJoint.maxDistance = maxDistance;
-		// The anchor is computed once from the connected body's local point converted to world
-		// space.
-		springJoint.anchor = connectedBody.transform.TransformPoint( connectPoint );
+		// The anchor is computed once from the connected body's local point, converted to world
+		// space and then to this body's local space.
+		springJoint.anchor = transform.InverseTransformPoint( connectedBody.transform.TransformPoint( connectPoint ) );
 	
 		lineRender = (LineRenderer)gameObject.AddComponent( typeof(LineRenderer) );
 		lineRender.SetVertexCount( 2 );

@@ -46,7 +46,7 @@ public class UndoManager {
 	public void undo () {
 		// reset to the previous state
 		this.loadState(pointer-2);
-		pointer = Mathf.Clamp (pointer - 1, 2, pointer);
+		pointer = Mathf.Clamp (pointer - 1, 1, pointer);
 	}
 	
 	public void redo () {

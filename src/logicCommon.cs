@@ -120,6 +120,7 @@ public class LogicCommon : MonoBehaviour
         System.Collections.ArrayList list = new System.Collections.ArrayList();
         // The first wave is made of the balls in ballsWorld.
         System.Collections.ArrayList list2 = (System.Collections.ArrayList)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(BallManager.instance.ballsWorld.Clone(), typeof(System.Collections.ArrayList));
+        list.AddRange(list2);
         Ball[] array6 = BallManager.instance.balls;
         for (int i7 = 0; i7 < array6.Length; i7++)
         {
@@ -150,7 +151,7 @@ public class LogicCommon : MonoBehaviour
                     Ball ballN = (Ball)(object)neighbor.GetComponent(typeof(Ball));
                     UnityScript.Lang.UnityRuntimeServices.Update(iterator2, neighbor);
                     // The visited list stops a ball from being queued twice when it is reached
-                    // from several neighbours. The seed balls are not added to this list.
+                    // from several neighbours. The seed balls are in this list from the start.
                     if (ballN && !list.Contains(ballN))
                     {
                         list2.Add(ballN);

@@ -40,6 +40,8 @@ namespace Tests
 			s.Do("click A name much longer than", "frames 5");
 			Assert.Equal(9, Application.loadedLevel);
 			Assert.Single(Edit.ballList);
+			s.Do("click Close Help", "hold left ctrl", "key z", "hold left shift", "key z", "release left shift", "release left ctrl");
+			Assert.Single(Edit.ballList);
 		}
 
 		[Fact]
@@ -88,6 +90,13 @@ namespace Tests
 			Assert.Equal(90, edited.transform.eulerAngles.z, 1);
 			Assert.Equal(2, edited.transform.localScale.x);
 			Assert.Equal(new Vector3(1.5f, -1, 0), edited.initialVelocity);
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			s.Do("aim 2 5", "press", "unpress", "key e", "click Commit");
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Assert.Equal(new Vector3(1.5f, -1, 0), At(2).initialVelocity);
 			s.Do("aim 2 5", "press", "unpress", "key c");
 			Assert.Equal(4, Edit.nextBall.color);
 			s.Do("aim -2 5", "press", "unpress", "key d");

@@ -15,7 +15,7 @@ namespace Tests
 			Assert.Contains("match three: 800 points, combo 1", output);
 			Assert.Contains("match four: 1300 points, combo 2", output);
 			Assert.Contains("drop : 2350 points, combo 1", output);
-			Assert.Contains("bonus perfect: 5000 points", output);
+			Assert.Contains("bonus perfect: 5000 points, combo 0", output);
 			Assert.Contains("combo done: match, chain of 2, 2 events", output);
 			Assert.Contains("level log sent for game 1: 4 events", output);
 			Assert.Contains("level total 9450 before and 0 after MessageNewLevel", output);
@@ -64,6 +64,9 @@ namespace Tests
 			keeper.normalize = 0;
 			Assert.Equal(149, keeper.ScoreEvent("bonus", "x", 149).points);
 			Assert.Null(keeper.Bonus("missing"));
+			keeper.ScoreEvent("match", "three", 1000);
+			Messenger.use.Send("game", new MessageNewLevel());
+			Assert.Empty(keeper.combos[0].events);
 		}
 
 		[Fact]
@@ -77,6 +80,7 @@ namespace Tests
 			Assert.True(GameObject.Find("Spinner").GetComponent<Rigidbody>().angularVelocity.magnitude > 1);
 			Assert.True(GameObject.Find("Pinwheel").GetComponent<Rigidbody>().angularVelocity.magnitude > 0.5f);
 			Assert.Equal(8, GameObject.Find("Spring Weight").transform.position.y, 0);
+			Assert.Equal(new Vector3(0, 4, 0), GameObject.Find("Spring Weight").GetComponent<SpringJoint>().anchor);
 			Assert.Equal(1f / 15f, GameObject.Find("Factory").GetComponent<Animation>()["idle"].speed);
 			s.Frames(150);
 			Assert.DoesNotContain("Splat(Clone)", s.Screen());
@@ -97,7 +101,7 @@ namespace Tests
 			Assert.Contains(blinks, x => x.Contains("Eyes Closed"));
 			Ball next = GameLevel.instance.arrows[0].nextBall;
 			int color = next.sticky.color;
-			Ball target = BallManager.instance.balls.First(b => !b.ghost && b.anchored && b.sticky.color == color);
+			Ball target = BallManager.instance.balls.Where(b => !b.ghost && b.anchored && b.sticky.color == color).OrderBy(b => Mathf.Abs(b.transform.position.x)).Last();
 			s.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "aim {0} 8.3", target.transform.position.x + (target.transform.position.x < 0 ? 0.5f : -0.5f)), "press", "unpress");
 			Assert.NotNull(next.GetComponent<BallFade>());
 			string hit = s.Until("Effect Heart", 80);
