@@ -51,18 +51,13 @@ public class LogicCommon : MonoBehaviour
         int count = 0;
         // Kill runs inside the loop, so the loop walks a copy of the array instead of the array it
         // changes. The same applies to the next two prune methods.
-        object temp5 = BallManager.instance.balls.Clone();
-        Ball ball;
-        System.Collections.IEnumerator iterator;
-        for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(temp5); iterator.MoveNext(); )
+        foreach (Ball ball in (Ball[])BallManager.instance.balls.Clone())
         {
-            ball = (Ball)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(Ball));
             // A limit of 4 kills every non-ghost ball whose centre is below y = 4. It returns how
             // many balls were killed.
             if ((ball.transform.position.y < limit) && !ball.ghost)
             {
                 ball.Kill();
-                UnityScript.Lang.UnityRuntimeServices.Update(iterator, ball);
                 ++count;
             }
         }
@@ -72,16 +67,11 @@ public class LogicCommon : MonoBehaviour
     public virtual int PruneRight(float limit)
     {
         int count = 0;
-        object temp6 = BallManager.instance.balls.Clone();
-        Ball ball;
-        System.Collections.IEnumerator iterator;
-        for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(temp6); iterator.MoveNext(); )
+        foreach (Ball ball in (Ball[])BallManager.instance.balls.Clone())
         {
-            ball = (Ball)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(Ball));
             if ((ball.transform.position.x > limit) && !ball.ghost)
             {
                 ball.Kill();
-                UnityScript.Lang.UnityRuntimeServices.Update(iterator, ball);
                 ++count;
             }
         }
@@ -91,16 +81,11 @@ public class LogicCommon : MonoBehaviour
     public virtual int PruneUnattached()
     {
         int count = 0;
-        object temp7 = BallManager.instance.balls.Clone();
-        Ball ball;
-        System.Collections.IEnumerator iterator;
-        for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(temp7); iterator.MoveNext(); )
+        foreach (Ball ball in (Ball[])BallManager.instance.balls.Clone())
         {
-            ball = (Ball)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(Ball));
             if (!ball.anchored && !ball.ghost)
             {
                 ball.Kill();
-                UnityScript.Lang.UnityRuntimeServices.Update(iterator, ball);
                 ++count;
             }
         }
@@ -117,48 +102,37 @@ public class LogicCommon : MonoBehaviour
         {
             return;
         }
-        System.Collections.ArrayList list = new System.Collections.ArrayList();
+        ArrayList visited = new ArrayList();
         // The first wave is made of the balls in ballsWorld.
-        System.Collections.ArrayList list2 = (System.Collections.ArrayList)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(BallManager.instance.ballsWorld.Clone(), typeof(System.Collections.ArrayList));
-        list.AddRange(list2);
-        Ball[] array6 = BallManager.instance.balls;
-        for (int i7 = 0; i7 < array6.Length; i7++)
+        ArrayList wave = (ArrayList)BallManager.instance.ballsWorld.Clone();
+        visited.AddRange(wave);
+        foreach (Ball ball in BallManager.instance.balls)
         {
-            Ball ball3 = array6[i7];
-            ((Renderer)ball3.eyeManager.renderer).enabled = true;
-            ((Component)ball3).gameObject.AddComponent(typeof(BallFade));
+            ball.eyeManager.renderer.enabled = true;
+            ball.gameObject.AddComponent(typeof(BallFade));
         }
         float delay = 0;
-        while (list2.Count > 0)
+        while (wave.Count > 0)
         {
-            object temp8 = list2.Clone();
-            list2.Clear();
-            System.Collections.IEnumerator iterator;
-            for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(temp8); iterator.MoveNext(); )
+            ArrayList current = (ArrayList)wave.Clone();
+            wave.Clear();
+            foreach (Ball ball in current)
             {
-                Ball ball;
-                ball = (Ball)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(Ball));
-                BallFade ballFade = (BallFade)(object)((Component)ball).GetComponent(typeof(BallFade));
-                UnityScript.Lang.UnityRuntimeServices.Update(iterator, ball);
+                BallFade ballFade = (BallFade)ball.GetComponent(typeof(BallFade));
                 ballFade.initialDelay = delay * 0.3F;
                 ballFade.speed = Random.Range(1.8F, 2.2F);
                 ballFade.faderim = false;
-                System.Collections.IEnumerator iterator2;
-                for (iterator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(ball.stuckTo.Keys); iterator2.MoveNext(); )
+                foreach (GameObject neighbor in ball.stuckTo.Keys)
                 {
-                    GameObject neighbor;
-                    neighbor = (GameObject)(object)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator2.Current, typeof(GameObject));
-                    Ball ballN = (Ball)(object)neighbor.GetComponent(typeof(Ball));
-                    UnityScript.Lang.UnityRuntimeServices.Update(iterator2, neighbor);
+                    Ball ballN = (Ball)neighbor.GetComponent(typeof(Ball));
                     // The visited list stops a ball from being queued twice when it is reached
                     // from several neighbours. The seed balls are in this list from the start.
-                    if (ballN && !list.Contains(ballN))
+                    if (ballN && !visited.Contains(ballN))
                     {
-                        list2.Add(ballN);
-                        list.Add(ballN);
+                        wave.Add(ballN);
+                        visited.Add(ballN);
                     }
                 }
-                UnityScript.Lang.UnityRuntimeServices.Update(iterator, ball);
             }
             delay += 0.11F;
         }
@@ -170,19 +144,19 @@ public class LogicCommon : MonoBehaviour
     /// </summary>
     public virtual void PreloadOn(Ball ball)
     {
-        ((Rigidbody)ball.rigidbody).solverIterationCount = 50;
-        ((Rigidbody)ball.rigidbody).useGravity = false;
+        ball.rigidbody.solverIterationCount = 50;
+        ball.rigidbody.useGravity = false;
         if (!GameLevel.instance.inEditorPreview && !Global.instance.debug)
         {
-            ((Renderer)ball.eyeManager.renderer).enabled = false;
-            ((Renderer)ball.renderer).enabled = false;
+            ball.eyeManager.renderer.enabled = false;
+            ball.renderer.enabled = false;
         }
     }
     
     public virtual void PreloadOff(Ball ball)
     {
-        ((Rigidbody)ball.rigidbody).solverIterationCount = 12;
-        ((Rigidbody)ball.rigidbody).useGravity = true;
+        ball.rigidbody.solverIterationCount = 12;
+        ball.rigidbody.useGravity = true;
     }
     
     public virtual void Main()
