@@ -18,7 +18,7 @@ public class LogicLevelLoader : LogicCommon
         BallManager.instance.preloading = true;
         // Empty lines are skipped. A trailing carriage return stays on the last field of each
         // line.
-        string[] lines = this.levelFile.text.Split(new char[] {(char)"\n"[0]});
+        string[] lines = this.levelFile.text.Split(new char[] {'\n'});
         Ball ball = null;
         for (int i = 0; i < lines.Length; ++i)
         {
@@ -27,14 +27,14 @@ public class LogicLevelLoader : LogicCommon
                 // Fields are read at these positions: 1 and 2 go to CreateBall, 3 and 4 are the
                 // force, 5 and 6 the position, 7 to 10 the rotation, and 11 both a CreateBall
                 // argument and the mass. A line with fewer than 12 fields throws.
-                string[] fields = lines[i].Split(new char[] {(char)"\t"[0]});
+                string[] fields = lines[i].Split(new char[] {'\t'});
                 ball = BallManager.instance.CreateBall(int.Parse(fields[1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), int.Parse(fields[2], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), new Vector3(float.Parse(fields[5], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), float.Parse(fields[6], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), 0), new Quaternion(float.Parse(fields[7], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), float.Parse(fields[8], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), float.Parse(fields[9], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), float.Parse(fields[10], System.Globalization.CultureInfo.InvariantCulture.NumberFormat)), float.Parse(fields[11], System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
-                ((Rigidbody)ball.rigidbody).mass = float.Parse(fields[11], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                ball.rigidbody.mass = float.Parse(fields[11], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 Vector3 force = new Vector3(float.Parse(fields[3], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), float.Parse(fields[4], System.Globalization.CultureInfo.InvariantCulture.NumberFormat), 0);
-                ((Rigidbody)ball.rigidbody).AddForce(force * 1000, ForceMode.Force);
+                ball.rigidbody.AddForce(force * 1000, ForceMode.Force);
                 // Balls whose sticky color is 8 do not get ballStick set.
                 if (ball.sticky.color != 8)
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(((Component)ball).GetComponent(typeof(Sticky)), "ballStick", true);
+                ball.GetComponent<Sticky>().ballStick = true;
                 this.PreloadOn(ball);
             }
         }

@@ -42,14 +42,12 @@ public class LogicPuzzleBobble : LogicCommon
     
     public virtual void Start()
     {
-        LogicPuzzleBobble temp_5 = this;
         this.punishTimerActive = false;
-        temp_5.PunishTimerStart();
+        this.PunishTimerStart();
     }
     
     public virtual void Update()
     {
-        LogicPuzzleBobble temp_6 = this;
         if (this.punishTimerActive)
         {
             this.punishTimer += Time.deltaTime;
@@ -57,7 +55,7 @@ public class LogicPuzzleBobble : LogicCommon
             // dropped.
             if (this.punishTimer > this.punishTimerInterval)
             {
-                temp_6.PunishTimerTrigger();
+                this.PunishTimerTrigger();
             }
         }
         // punishTimerSeconds is set only by PunishTimerStart, so remain almost always differs from
@@ -65,12 +63,8 @@ public class LogicPuzzleBobble : LogicCommon
         float remain = this.punishTimerInterval - this.punishTimer;
         if ((remain != this.punishTimerSeconds))
         {
-            GameObject display;
-            int i8 = 0;
-            GameObject[] array9 = GameLevel.instance.displays;
-            for (int i10 = array9.Length; i8 < i10; ++i8)
+            foreach (GameObject display in GameLevel.instance.displays)
             {
-                display = array9[i8];
                 display.SendMessage("TimerDisplay", remain, SendMessageOptions.DontRequireReceiver);
             }
         }
@@ -78,12 +72,8 @@ public class LogicPuzzleBobble : LogicCommon
     
     public virtual void Punish(float amount)
     {
-        GameObject punisher;
-        int i11 = 0;
-        GameObject[] array12 = GameLevel.instance.punishers;
-        for (int i13 = array12.Length; i11 < i13; ++i11)
+        foreach (GameObject punisher in GameLevel.instance.punishers)
         {
-            punisher = array12[i11];
             punisher.SendMessage("PunishMove", amount);
         }
     }
@@ -92,14 +82,13 @@ public class LogicPuzzleBobble : LogicCommon
     {
         this.punishTimerActive = true;
         this.punishTimer = 0;
-        this.punishTimerSeconds = (((int)(this.punishTimerInterval)));
+        this.punishTimerSeconds = (int)this.punishTimerInterval;
     }
     
     public virtual void PunishTimerTrigger()
     {
-        LogicPuzzleBobble temp_14 = this;
-        temp_14.Punish(this.punishTimerDamage);
-        temp_14.PunishTimerStart();
+        this.Punish(this.punishTimerDamage);
+        this.PunishTimerStart();
     }
     
     /// <summary>
@@ -122,23 +111,23 @@ public class LogicPuzzleBobble : LogicCommon
         {
             for (int y = 0; y < 10; ++y)
             {
-                Vector3 position = new Vector3(((float)x), ((float)y), 0);
+                Vector3 position = new Vector3(x, y, 0);
                 position *= 2;
                 position -= new Vector3(5, 15, 0);
                 Vector3 offset = Random.insideUnitSphere * 0.2F;
                 offset.z = 0;
                 position += offset;
                 ball = BallManager.instance.CreateBall(-1, -1, position, Quaternion.identity, -1);
-                if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(Boo.Lang.Runtime.RuntimeServices.GetProperty(((Component)ball).GetComponent(typeof(Sticky)), "color"), 8))
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(((Component)ball).GetComponent(typeof(Sticky)), "ballStick", true);
-                ((Component)ball).transform.Rotate(new Vector3(0, 0, Random.Range(0, 360)));
-                Vector3 direction = default(Vector3);
+                if (ball.GetComponent<Sticky>().color != 8)
+                ball.GetComponent<Sticky>().ballStick = true;
+                ball.transform.Rotate(new Vector3(0, 0, Random.Range(0, 360)));
+                Vector3 direction = new Vector3();
                 direction.y = 1;
                 // The launch direction points upward and tilts at most ±0.3 sideways before it is
                 // normalised.
                 direction.x = Random.Range(0.3F * -1, 0.3F);
                 direction.Normalize();
-                ((Rigidbody)ball.rigidbody).AddForce(direction * 1000, ForceMode.Acceleration);
+                ball.rigidbody.AddForce(direction * 1000, ForceMode.Acceleration);
                 this.PreloadOn(ball);
             }
         }
