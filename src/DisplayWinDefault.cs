@@ -51,12 +51,9 @@ public class DisplayWinDefault : MonoBehaviour
     {
         // The fade is applied as GUI.color alpha, which tints the whole window and its contents.
         GUI.skin = Global.instance.defaultSkin;
-        float a = this.fade;
         Color color = GUI.color;
-        float a_1;
-        color.a = a_1 = a;
-        Color color_2;
-        GUI.color = color_2 = color;
+        color.a = this.fade;
+        GUI.color = color;
         // The window is re-centred every frame, so a screen resize or a drag is undone on the next
         // frame.
         this.winRect.x = Screen.width / 2 - this.winRect.width / 2;
@@ -82,27 +79,21 @@ public class DisplayWinDefault : MonoBehaviour
         GUILayout.Label("Level Score:", new GUILayoutOption[] {GUILayout.Width(85)});
         GUILayout.Label(string.Format("{0:#,0}", Globals.score.scoreLevel), new GUILayoutOption[] {GUILayout.Width(200)});
         GUILayout.EndHorizontal();
-        string key;
-        System.Collections.IEnumerator iterator;
         // Rows follow the key order of the events collection, not any sorted order.
-        for (iterator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Globals.score.events.Keys); iterator.MoveNext(); UnityScript.Lang.UnityRuntimeServices.Update(iterator, key))
+        foreach (string key in Globals.score.events.Keys)
         {
-            key = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator.Current, typeof(string));
-            ScoreTrack track = (ScoreTrack)Boo.Lang.Runtime.RuntimeServices.Coerce(Globals.score.events[key], typeof(ScoreTrack));
+            ScoreTrack track = (ScoreTrack)Globals.score.events[key];
             GUILayout.BeginHorizontal();
-            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(track.type, ":"), new GUILayoutOption[] {GUILayout.Width(85)});
+            GUILayout.Label(track.type + ":", new GUILayoutOption[] {GUILayout.Width(85)});
             GUILayout.Label(string.Format("{0:#,0} ({1} times)", track.score, track.count), new GUILayoutOption[] {GUILayout.Width(200)});
             GUILayout.EndHorizontal();
         }
-        string key_3;
-        System.Collections.IEnumerator iterator_4;
-        for (iterator_4 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(Globals.score.notes.Keys); iterator_4.MoveNext(); UnityScript.Lang.UnityRuntimeServices.Update(iterator_4, key_3))
+        foreach (string note in Globals.score.notes.Keys)
         {
-            key_3 = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(iterator_4.Current, typeof(string));
-            int count = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(Globals.score.notes[key_3]);
+            int count = (int)Globals.score.notes[note];
             GUILayout.BeginHorizontal();
-            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(key_3, ":"), new GUILayoutOption[] {GUILayout.Width(85)});
-            GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, count), new GUILayoutOption[] {GUILayout.Width(200)});
+            GUILayout.Label(note + ":", new GUILayoutOption[] {GUILayout.Width(85)});
+            GUILayout.Label(string.Empty + count, new GUILayoutOption[] {GUILayout.Width(200)});
             GUILayout.EndHorizontal();
         }
         GUILayout.FlexibleSpace();
