@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class GlobalSound : MonoBehaviour
@@ -43,7 +41,7 @@ public class GlobalSound : MonoBehaviour
 		WWW bgmfile = new WWW(url);
 		yield return bgmfile;
 		bgm = new AudioClip();
-		if ((bool)bgmfile.oggVorbis) {
+		if (bgmfile.oggVorbis) {
 			bgm = bgmfile.oggVorbis;
 			audio.clip = bgm;
 			audio.Play();
@@ -54,8 +52,8 @@ public class GlobalSound : MonoBehaviour
 	public void OnGUI()
 	{
 		GUI.skin = Global.instance.defaultSkin;
-		if ((float)showUntil > Time.time) {
-			Rect position = new Rect(checked(Screen.width - 100), 10, 90, 20);
+		if (showUntil > Time.time) {
+			Rect position = new Rect(Screen.width - 100, 10, 90, 20);
 			GUI.Label(position, showText, "box");
 		}
 	}
@@ -65,7 +63,7 @@ public class GlobalSound : MonoBehaviour
 		if (Input.GetKeyDown("s")) {
 			// Cycles 0 to 1 to 2 and back to 0 on each press: 0 plays all, 1 mutes the music only,
 			// 2 mutes music and effects.
-			statusPlayback = checked(statusPlayback + 1) % 3;
+			statusPlayback = (statusPlayback + 1) % 3;
 			if (statusPlayback == 1 || statusPlayback == 2) {
 				audio.volume = 0f;
 			}
@@ -85,7 +83,7 @@ public class GlobalSound : MonoBehaviour
 			}
 			// The label stays up for 2.5 seconds; truncating to int can shorten that by up to a
 			// second.
-			showUntil = checked((int)(Time.time + 2.5f));
+			showUntil = (int)(Time.time + 2.5f);
 		}
 	}
 
@@ -93,8 +91,7 @@ public class GlobalSound : MonoBehaviour
 	{
 		// Effects are skipped only in state 2; state 1 zeroes the music source's volume alone.
 		if (statusPlayback != 2) {
-			AudioClip[] array = soundConnect;
-			AudioSource.PlayClipAtPoint(array[RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, soundConnect.Length))], position);
+			AudioSource.PlayClipAtPoint(soundConnect[UnityEngine.Random.Range(0, soundConnect.Length)], position);
 		}
 	}
 
@@ -103,8 +100,7 @@ public class GlobalSound : MonoBehaviour
 		if (statusPlayback != 2) {
 			// Random volume between 0.3 and 1 keeps repeated match sounds from sounding identical.
 			float volume = UnityEngine.Random.Range(0.3f, 1f);
-			AudioClip[] array = soundMatch;
-			AudioSource.PlayClipAtPoint(array[RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, soundMatch.Length))], position, volume);
+			AudioSource.PlayClipAtPoint(soundMatch[UnityEngine.Random.Range(0, soundMatch.Length)], position, volume);
 		}
 	}
 
@@ -112,16 +108,14 @@ public class GlobalSound : MonoBehaviour
 	{
 		if (statusPlayback != 2) {
 			float volume = UnityEngine.Random.Range(0.3f, 0.6f);
-			AudioClip[] array = soundPop;
-			AudioSource.PlayClipAtPoint(array[RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, soundPop.Length))], position, volume);
+			AudioSource.PlayClipAtPoint(soundPop[UnityEngine.Random.Range(0, soundPop.Length)], position, volume);
 		}
 	}
 
 	public void BallFire(Vector3 position)
 	{
 		if (statusPlayback != 2) {
-			AudioClip[] array = soundFire;
-			AudioSource.PlayClipAtPoint(array[RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, soundFire.Length))], position);
+			AudioSource.PlayClipAtPoint(soundFire[UnityEngine.Random.Range(0, soundFire.Length)], position);
 		}
 	}
 }
@@ -226,7 +220,7 @@ public class GlobalWebTalk : MonoBehaviour
 			LevelData[] generatedList = new LevelData[nlevels];
 			int i = 0;
 			while (i < nlevels) {
-				string[] levelData = lines[checked(i + 1)].Split('\t');
+				string[] levelData = lines[i + 1].Split('\t');
 				LevelData nextLevel = new LevelData();
 				// Only the summary arrives here; data stays marked unloaded until LevelLoad fills
 				// it.
@@ -242,7 +236,7 @@ public class GlobalWebTalk : MonoBehaviour
 				// when the list is shown.
 				StartCoroutine_Auto(LevelLoadThumbnail(nextLevel));
 				generatedList[i] = nextLevel;
-				i = checked(i + 1);
+				i++;
 			}
 			levelList = generatedList;
 		}
@@ -256,7 +250,7 @@ public class GlobalWebTalk : MonoBehaviour
 		if (disabledWeb) {
 			UnityEngine.Debug.LogError("In LevelLoadThumbnail() with disabledWeb");
 		}
-		WWW www = new WWW(Evvivan.GetBackURL(RuntimeServices.op_Addition(RuntimeServices.op_Addition("splume-levelpics/", level.id), "-80.png")));
+		WWW www = new WWW(Evvivan.GetBackURL("splume-levelpics/" + level.id + "-80.png"));
 		yield return www;
 		level.screenshot80 = www.texture;
 	}
@@ -281,8 +275,8 @@ public class GlobalWebTalk : MonoBehaviour
 			// Lines from index 4 on are the level body, rejoined with a newline after each line.
 			int i = 4;
 			while (i < lines.Length) {
-				data = RuntimeServices.op_Addition(data, RuntimeServices.op_Addition(lines[i], "\n"));
-				i = checked(i + 1);
+				data += lines[i] + "\n";
+				i++;
 			}
 			level.data = data;
 			level.fullyLoaded = true;
@@ -313,7 +307,7 @@ public class GlobalWebTalk : MonoBehaviour
 		lw = 800;
 		lh = 600;
 		Texture2D fullShot = new Texture2D(lw, lh, TextureFormat.RGB24, false);
-		fullShot.ReadPixels(new Rect(0f, 0f, (float)lw, (float)lh), 0, 0);
+		fullShot.ReadPixels(new Rect(0f, 0f, lw, lh), 0, 0);
 		fullShot.Apply();
 		fullShot = Helpers.TextureResize(fullShot, 320, 240, true);
 		byte[] pngBytes = fullShot.EncodeToPNG();
@@ -393,7 +387,7 @@ public class GlobalWebTalk : MonoBehaviour
 
 	public void ErrorGeneric(string error)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("web error: ", error));
+		UnityEngine.Debug.Log("web error: " + error);
 	}
 }
 [Serializable]
@@ -415,22 +409,22 @@ public class Globals : MonoBehaviour
 	{
 		// Only the first instance survives scene loads; a copy brought in by a later scene
 		// destroys itself at once.
-		if ((bool)instance) {
+		if (instance) {
 			UnityEngine.Object.Destroy(gameObject);
 			return;
 		}
 		instance = this;
-		score = (GlobalScore)(object)GetComponent(typeof(GlobalScore));
-		webTalk = (GlobalWebTalk)(object)GetComponent(typeof(GlobalWebTalk));
-		sound = (GlobalSound)(object)GetComponent(typeof(GlobalSound));
-		game = (GlobalGame)(object)GetComponent(typeof(GlobalGame));
-		mouse = (GlobalMouse)(object)GetComponentInChildren(typeof(GlobalMouse));
+		score = (GlobalScore)GetComponent(typeof(GlobalScore));
+		webTalk = (GlobalWebTalk)GetComponent(typeof(GlobalWebTalk));
+		sound = (GlobalSound)GetComponent(typeof(GlobalSound));
+		game = (GlobalGame)GetComponent(typeof(GlobalGame));
+		mouse = (GlobalMouse)GetComponentInChildren(typeof(GlobalMouse));
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		Time.timeScale = 1f;
 		// A scene whose name is in levelsCampaign sets the current level to its index and mode 0,
 		// so starting in a level scene plays it as campaign.
-		for (int i = 0; i < game.levelsCampaign.Length; i = checked(i + 1)) {
-			if (Application.loadedLevelName == game.levelsCampaign[RuntimeServices.NormalizeArrayIndex(game.levelsCampaign, i)]) {
+		for (int i = 0; i < game.levelsCampaign.Length; i++) {
+			if (Application.loadedLevelName == game.levelsCampaign[i]) {
 				game.currentLevel = i;
 				game.currentMode = 0;
 			}
@@ -511,8 +505,8 @@ public class LaserSight : MonoBehaviour
 
 	public void Start()
 	{
-		sightLine = (LineRenderer)(object)GetComponentInChildren(typeof(LineRenderer));
-		playerFire = (PlayerFire)(object)GetComponent(typeof(PlayerFire));
+		sightLine = (LineRenderer)GetComponentInChildren(typeof(LineRenderer));
+		playerFire = (PlayerFire)GetComponent(typeof(PlayerFire));
 		// positions is sized once here, so a later change to numVertices needs a fresh array.
 		positions = new Vector3[numVertices];
 	}
@@ -530,7 +524,7 @@ public class LaserSight : MonoBehaviour
 	public void simulatePath()
 	{
 		positions[0] = playerFire.drawArrow.transform.position;
-		float factor = default(float);
+		float factor = 0;
 		// Velocity is scaled by the fixed timestep so each step matches one physics tick; factor
 		// then rescales it so every segment is segmentScale long, e.g. speed 4 and scale 1 give
 		// factor 0.25.
@@ -548,35 +542,31 @@ public class LaserSight : MonoBehaviour
 				factor = 0;
 			}
 			velocity += Physics.gravity * factor;
-			if (Physics.Raycast(positions[RuntimeServices.NormalizeArrayIndex(positions, checked(i - 1))], velocity, out hit, segmentScale)) {
-				positions[i] = positions[checked(i - 1)] + velocity.normalized * hit.distance;
+			if (Physics.Raycast(positions[i - 1], velocity, out hit, segmentScale)) {
+				positions[i] = positions[i - 1] + velocity.normalized * hit.distance;
 				// Removes the gravity share for the part of the segment not travelled before the
 				// hit, then the reflect turns the velocity off the surface so the trace bounces.
 				velocity -= Physics.gravity * (segmentScale - hit.distance) / velocity.magnitude;
 				velocity = Vector3.Reflect(velocity, hit.normal);
-				Sticky hitSticky = (Sticky)RuntimeServices.Coerce(UnityRuntimeServices.Invoke((object)hit.collider, "GetComponent", new object[1] {
-					typeof(Sticky)
-				}, typeof(MonoBehaviour)), typeof(Sticky));
-				Ball hitBall = (Ball)RuntimeServices.Coerce(UnityRuntimeServices.Invoke((object)hit.collider, "GetComponent", new object[1] {
-					typeof(Ball)
-				}, typeof(MonoBehaviour)), typeof(Ball));
+				Sticky hitSticky = (Sticky)hit.collider.GetComponent(typeof(Sticky));
+				Ball hitBall = (Ball)hit.collider.GetComponent(typeof(Ball));
 				// A ball, or a Sticky with ballStick set, ends the path: the remaining vertices
 				// collapse onto the hit point so the line keeps numVertices points but draws
 				// nothing past it.
-				if ((bool)hitSticky && hitSticky.ballStick || (bool)hitBall) {
-					for (int j = checked(i + 1); j < numVertices; j = checked(j + 1)) {
-						positions[RuntimeServices.NormalizeArrayIndex(positions, j)] = positions[RuntimeServices.NormalizeArrayIndex(positions, i)];
+				if (hitSticky && hitSticky.ballStick || hitBall) {
+					for (int j = i + 1; j < numVertices; j++) {
+						positions[j] = positions[i];
 					}
-					hitObject = (GameObject)RuntimeServices.Coerce(RuntimeServices.GetProperty(hit.collider, "gameObject"), typeof(GameObject));
+					hitObject = hit.collider.gameObject;
 					break;
 				}
 			}
 			else {
-				positions[i] = positions[checked(i - 1)] + velocity * factor;
+				positions[i] = positions[i - 1] + velocity * factor;
 			}
-			i = checked(i + 1);
+			i++;
 		}
-		Color topLinecolor = Globals.game.colors[RuntimeServices.NormalizeArrayIndex(Globals.game.colors, playerFire.nextColor)];
+		Color topLinecolor = Globals.game.colors[playerFire.nextColor];
 		Color bottomLinecolor = topLinecolor;
 		topLinecolor.a = 1f;
 		// Alpha runs from opaque at the launcher to clear at the end, tinted with the colour of
@@ -584,8 +574,8 @@ public class LaserSight : MonoBehaviour
 		bottomLinecolor.a = .0f;
 		sightLine.SetColors(topLinecolor, bottomLinecolor);
 		sightLine.SetVertexCount(numVertices);
-		for (i = 0; i < numVertices; i = checked(i + 1)) {
-			sightLine.SetPosition(i, positions[RuntimeServices.NormalizeArrayIndex(positions, i)]);
+		for (i = 0; i < numVertices; i++) {
+			sightLine.SetPosition(i, positions[i]);
 		}
 	}
 }
