@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Globalization;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class EditManager : MonoBehaviour {

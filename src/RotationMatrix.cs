@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 [System.Serializable]
 public class RotationMatrix : UnityEngine.MonoBehaviour
 {

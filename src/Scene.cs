@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 #pragma warning disable 108, 114
 /// <summary>

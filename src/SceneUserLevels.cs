@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System.Collections;
 [System.Serializable]
 public class SceneUserLevels : UnityEngine.MonoBehaviour
@@ -71,7 +70,7 @@ public class SceneUserLevels : UnityEngine.MonoBehaviour
         {
             UnityEngine.GUILayout.Label("Loading...");
         }
-        else if (!(RuntimeServices.EqualityOperator(levels, null)))
+        else if (levels != null)
         {
             scrollPosition = UnityEngine.GUILayout.BeginScrollView(scrollPosition);
             for (int i = 0; i < levels.Length; i++)
@@ -83,7 +82,7 @@ public class SceneUserLevels : UnityEngine.MonoBehaviour
                 }
             }
             UnityEngine.GUILayout.EndScrollView();
-        }else if (RuntimeServices.EqualityOperator(levels, null)){
+        }else if (levels == null){
             UnityEngine.GUILayout.Label("Level load error!\n\nTry again later...\n(Are you still connected to the web?)");
         }
         UnityEngine.GUILayout.Space(5);

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System.Collections;
 [System.Serializable]
 public class Spin2 : UnityEngine.MonoBehaviour

@@ -1,5 +1,3 @@
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 [System.Serializable]
 public class SplatterCore : UnityEngine.MonoBehaviour
 {
@@ -24,7 +22,7 @@ public class SplatterCore : UnityEngine.MonoBehaviour
         int dropNum = UnityEngine.Random.Range(minDrops, maxDrops);
         while (i <= dropNum)
         {
-            i = checked(i + 1);
+            i++;
             float randomAddX = UnityEngine.Random.Range(sprayLow, sprayHigh);
             float randomAddY = UnityEngine.Random.Range(sprayLow, sprayHigh);
             UnityEngine.Vector3 randomVector = new UnityEngine.Vector3(randomAddX, randomAddY, 0);
