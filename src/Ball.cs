@@ -108,7 +108,7 @@ public class Ball : MonoBehaviour {
 				ballHinge.hinge2 = CreateHingeJoint (collision.transform, point, connect.rigidbody);
 
 				//record each end of connection
-				RecordConnect((GameObject)collision.gameObject, ballHinge); //manage cluster removal on contact
+				RecordConnect(collision.gameObject, ballHinge); //manage cluster removal on contact
 				//audio-video signal
 				BallManager.instance.BallCollide(point, collision.relativeVelocity, sticky, incoming); //calls audio
 		
@@ -117,7 +117,7 @@ public class Ball : MonoBehaviour {
 				if (other) { //may be endzone or diverter
 					// Stops the two hinged balls from colliding with each other; KillHinge turns
 					// this back on.
-					Physics.IgnoreCollision(collider, (Collider)collision.collider);
+					Physics.IgnoreCollision(collider, collision.collider);
 					
 					//if connecting to another ball, maintain State
 					anchored = other.anchored;

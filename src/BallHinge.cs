@@ -26,7 +26,7 @@ public class BallHinge : MonoBehaviour {
 	public void KillHinge () {
 		// Both hinge components must still exist here; this restores the collision that Ball
 		// turned off when it made the hinge.
-		Physics.IgnoreCollision((Collider)hinge1.collider, (Collider)hinge2.collider, false); //false re-enables collisions between the two
+		Physics.IgnoreCollision(hinge1.collider, hinge2.collider, false); //false re-enables collisions between the two
 		//Tell the Ball objects to disconnect these hinges
 		DisconnectFrom(hinge1, hinge2);
 		DisconnectFrom(hinge2, hinge1);

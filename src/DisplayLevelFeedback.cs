@@ -107,9 +107,8 @@ public class DisplayLevelFeedback : MonoBehaviour {
 
 		GUI.skin = Global.instance.defaultSkin;
 		// The window alpha follows the fade, so the whole window fades in with it.
-		var a = fade;
 		Color c = GUI.color;
-		c.a = a;
+		c.a = fade;
 		GUI.color = c;
 		winRect.x = Screen.width * .5f - winRect.width * .5f;
 		winRect.y = Screen.height * .5f - winRect.height * .5f;

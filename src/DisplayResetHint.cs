@@ -26,9 +26,8 @@ public class DisplayResetHint : UnityEngine.MonoBehaviour
 	}
 
 	public void OnGUI() {
-		float a = fade;
 		UnityEngine.Color c = UnityEngine.GUI.color;
-		c.a = a;
+		c.a = fade;
 		UnityEngine.GUI.color = c;
 
 		UnityEngine.GUILayout.BeginArea(Helpers.RectCentered(640, 200));

@@ -60,9 +60,8 @@ public class DisplaySurvivalMessages : UnityEngine.MonoBehaviour
 
 	public void OnGUI(){
 		if(displayTimer >= 0){
-			float a = fade;
 			Color c = GUI.color;
-			c.a = a;
+			c.a = fade;
 			GUI.color = c;
 
 			// A 640x200 strip centred along the bottom edge of the screen.

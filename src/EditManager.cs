@@ -359,9 +359,9 @@ public class EditManager : MonoBehaviour {
 		Ball newBall = (Ball)Instantiate (Globals.game.prefabBalls[nextBall.style], place, nextBall.transform.rotation);
 		
 		// Delete all unnecessary script components like scoring and falling
-		Destroy (((Ball)newBall.GetComponent (typeof(Ball))));
-		Destroy (((DeleteOnFall)newBall.GetComponent (typeof(DeleteOnFall))));
-		Destroy (((BallEndzone)newBall.GetComponent (typeof(BallEndzone))));
+		Destroy (newBall.GetComponent (typeof(Ball)));
+		Destroy (newBall.GetComponent (typeof(DeleteOnFall)));
+		Destroy (newBall.GetComponent (typeof(BallEndzone)));
 		
 		// Add in an editorBall component and managers
 		EditorBall eB = (EditorBall)newBall.gameObject.AddComponent (typeof(EditorBall));
@@ -494,7 +494,7 @@ public class EditManager : MonoBehaviour {
 			}
 			
 			Destroy (ball.gameObject);
-			return eB as EditorBall;
+			return eB;
 		}
 		else if (ball.colorChanged) {
 			// If only the color has changed, update the color

@@ -45,8 +45,7 @@ public class EffectCollision : MonoBehaviour {
 			
 			size = Random.Range(emitter.minSize, emitter.maxSize);
 
-			ParticleEmitter source = emitter;
-			source.Emit(point + (Random.insideUnitSphere*0.3f), pushA, size, Random.Range(0.2f, 0.35f), Globals.game.colors[sticky2.color]);
+			emitter.Emit(point + (Random.insideUnitSphere*0.3f), pushA, size, Random.Range(0.2f, 0.35f), Globals.game.colors[sticky2.color]);
 		}
 		
 		Globals.sound.BallConnect(point);

@@ -91,8 +91,6 @@ public class FileDialog : MonoBehaviour {
 	
 	public void MakeFileWindow (int winID) {
 		
-		FileDialog _parent = this;
-		
 		if (mode != 1) {	
 			GUILayout.Label ("Level Name");
 			// Level names are limited to 24 characters.
@@ -104,7 +102,7 @@ public class FileDialog : MonoBehaviour {
 		
 		GUILayout.BeginHorizontal ();
 		if (GUILayout.Button(commitText)) {
-			_parent.commitChanges();
+			commitChanges();
 			this.enabled = false;
 		}
 		if (GUILayout.Button("Cancel")) {

@@ -13,9 +13,8 @@ public class Force2d : UnityEngine.MonoBehaviour
     /// </summary>
     public void FixedUpdate()
     {
-        float depth = this.depth;
         UnityEngine.Vector3 pos = this.transform.position;
-        pos.z = depth;
+        pos.z = this.depth;
         this.transform.position = pos;
     }
 	public void Main()

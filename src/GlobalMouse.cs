@@ -31,9 +31,8 @@ public class GlobalMouse : MonoBehaviour {
 		fakePosition.y = Mathf.Clamp(fakePosition.y, 0, Screen.height );
 		
 		// Store mouse pos in GUI coords
-		float xx = (fakePosition.x-16) / Screen.width;
 		Vector3 pos = this.transform.position;
-		pos.x = xx;
+		pos.x = (fakePosition.x-16) / Screen.width;
 		this.transform.position = pos;
 		pos = this.transform.position;
 		pos.y = (fakePosition.y-16) / Screen.height;

@@ -108,7 +108,7 @@ public class LogicSurvival : LogicCommon {
         // Healing grows with size to the power 1.5 and with combo, e.g. 4 balls at combo 1 heal
         // 0.5*8*2 = 8.
         if(@event.type=="Match" || @event.type=="Cluster Drop")
-            Punish((healPerBall*-1)*Mathf.Pow((float)@event.lastData,1.5f)*(1+@event.combo));
+            Punish((healPerBall*-1)*Mathf.Pow(@event.lastData,1.5f)*(1+@event.combo));
 
         if(@event.type=="Match" || @event.type=="Cluster Drop") {
             // A large clear removes one ball from the next wave, but never below

@@ -53,9 +53,8 @@ public class PlayerAim : MonoBehaviour
 		euler.x = 0;
 		rotation.eulerAngles = euler;
 		
-		float y = 0;
 		euler = rotation.eulerAngles;
-		euler.y = y;
+		euler.y = 0;
 		rotation.eulerAngles = euler;
 		
 		// Applied as a delta on top of the current rotation, since FromToRotation was measured

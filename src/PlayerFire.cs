@@ -79,9 +79,8 @@ public class PlayerFire : MonoBehaviour
 	
 	public Vector3 GetDestination()
 	{
-		Vector3[] pos = laserSight.positions;
 		// Last point of the laser sight path; throws if the path is empty.
-		return pos[laserSight.positions.Length - 1];	
+		return laserSight.positions[laserSight.positions.Length - 1];	
 	}
 	
 	public GameObject GetDestinationObject()
@@ -92,7 +91,7 @@ public class PlayerFire : MonoBehaviour
 	public void NextColor ()
 	{
 		nextBall = BallManager.instance.GetNextBall();
-		nextColor = (int)((Sticky)nextBall.GetComponent(typeof(Sticky))).color;
+		nextColor = ((Sticky)nextBall.GetComponent(typeof(Sticky))).color;
 		
 		// Update Arrow
 		drawArrow.material = Globals.game.colorsBall[nextColor];
