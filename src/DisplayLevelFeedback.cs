@@ -130,10 +130,10 @@ public class DisplayLevelFeedback : MonoBehaviour {
 			GUILayout.EndHorizontal();
 		}
 		foreach (string key in Globals.score.notes.Keys) {
-			int totalScore = (int)Globals.score.notes[key];
+			int count = (int)Globals.score.notes[key];
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(key + ":", GUILayout.Width(85));
-			GUILayout.Label("" + totalScore, GUILayout.Width(200));
+			GUILayout.Label("" + count, GUILayout.Width(200));
 			GUILayout.EndHorizontal();
 		}
 

@@ -14,10 +14,10 @@ public class FadeIn : MonoBehaviour
 
 	// Use this for initialization
 	public  void  Start (){
-		StartCoroutine(FadeIn2());
+		StartCoroutine(Fade());
 	}
 	
-	public  IEnumerator  FadeIn2 (){
+	public  IEnumerator  Fade (){
 		var alpha = 1.0f;
 		float temp;
 		temp = alpha;

@@ -108,12 +108,12 @@ public class GameLevel : MonoBehaviour {
 		// Finds the earliest endzone fall start among settled balls; ghost and fresh balls are
 		// skipped and a start of 0 means no fall.
 		float ts = Mathf.Infinity;
-		foreach( Ball blah in BallManager.instance.balls)  {
-			if( blah.ghost || blah.fresh)
+		foreach( Ball ball in BallManager.instance.balls)  {
+			if( ball.ghost || ball.fresh)
 				continue;
 			
-			if( blah.endzone && blah.endzone.fallTimeStart > 0 && blah.endzone.fallTimeStart < ts)
-				 ts = blah.endzone.fallTimeStart;
+			if( ball.endzone && ball.endzone.fallTimeStart > 0 && ball.endzone.fallTimeStart < ts)
+				 ts = ball.endzone.fallTimeStart;
 		}
 		
 		// Sends the seconds left, e.g. endzoneTime 6 with a fall 2.5 s ago sends 3.5, and the
