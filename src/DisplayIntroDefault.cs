@@ -51,16 +51,16 @@ public class DisplayIntroDefault : MonoBehaviour {
 	public void MakeIntroWindow (int winID) {
 		int currentMode = Globals.game.currentMode;
 		
-		if (currentMode == 0) {
+		if (currentMode == (int)Modes.Campaign) {
 			// currentLevel counts from zero, so one is added for display.
 			GUILayout.Label("Level " + (Globals.game.currentLevel+1), styleIntro);
 			GUILayout.Label("" + Application.loadedLevelName, styleIntro);
 			
-		} else if (currentMode == 1) {
+		} else if (currentMode == (int)Modes.Survival) {
 			GUILayout.Label("Surival Mode", styleIntro);
 			GUILayout.Label("Good luck!  You'll need it.", styleIntro);
 			
-		} else if (currentMode == 2) {
+		} else if (currentMode == (int)Modes.UserLevelPlay) {
 			
 			if (GameLevel.instance.inEditorPreview) {
 				GUILayout.Label ("Editor Preview", styleIntro);

@@ -21,8 +21,8 @@ public class DisplayLoseDefault : MonoBehaviour {
 		enabled = true;
 		winRect = Helpers.RectCentered(290, 310);
 
-		// Mode 1 is survival: its score is posted and the rank is read once posting finishes.
-		if (Globals.game.currentMode == 1) {
+		// In survival the score is posted and the rank is read once posting finishes.
+		if (Globals.game.currentMode == (int)Modes.Survival) {
             // Runs on webTalk's object, so the upload continues even if this component is
             // disabled.
             Globals.webTalk.StartCoroutine(Globals.webTalk.HighScoreEntry("Survival Mode",
@@ -48,7 +48,7 @@ public class DisplayLoseDefault : MonoBehaviour {
 		// sizes.
 		winRect.x = Screen.width / 2 - winRect.width / 2;
 		winRect.y = Screen.height / 2 - winRect.height / 2;
-		if (Globals.game.currentMode == 1) winRect = GUILayout.Window(0, winRect, GUISurvival, "You Lose", GUILayout.Width(290));
+		if (Globals.game.currentMode == (int)Modes.Survival) winRect = GUILayout.Window(0, winRect, GUISurvival, "You Lose", GUILayout.Width(290));
 		else winRect = GUILayout.Window(0, winRect, GUICampaign, "You Lose", GUILayout.Width(290));
 	}
 

@@ -24,7 +24,7 @@ public class GlobalGame : MonoBehaviour {
 	public LevelData currentEditorLevel;
 	
 	// 0 = Campaign, 1 = Survival, 2 = User
-	public int currentMode = 0;
+	public int currentMode = (int)Modes.Campaign;
 	
 	// Level load progress
 	public float loadNext = 0;
@@ -39,12 +39,12 @@ public class GlobalGame : MonoBehaviour {
 	
 	public void FlowTitle() {
 		Time.timeScale = 1;
-		StartCoroutine( StreamByID(3));
+		StartCoroutine( StreamByID((int)Levels.Title));
 	}
 	
 	public IEnumerator StreamByID(int id) {
-        // Goes back to scene 0 first and hides the white-out while the target scene streams in.
-        Application.LoadLevel(0);
+        // Goes back to the blank scene first and hides the white-out while the target scene streams in.
+        Application.LoadLevel((int)Levels.Blank);
 		
 		GameObject whiteOut = GameObject.Find("Whiteout");
 		if( whiteOut)
@@ -64,7 +64,7 @@ public class GlobalGame : MonoBehaviour {
 	}
 	
 	public IEnumerator StreamByName(string name) {
-        Application.LoadLevel(0);
+        Application.LoadLevel((int)Levels.Blank);
 		
 		GameObject whiteOut = GameObject.Find("Whiteout");
 		if( whiteOut)
@@ -81,24 +81,24 @@ public class GlobalGame : MonoBehaviour {
 	}
 	
 	public void FlowLoading() {
-		StartCoroutine( StreamByID(2));
+		StartCoroutine( StreamByID((int)Levels.Loading));
 	}
 	
 	public void FlowNewGame() {
-		StartCoroutine( StreamByID(6));
-		currentMode = 0;
+		StartCoroutine( StreamByID((int)Levels.PlayLevel));
+		currentMode = (int)Modes.Campaign;
 	}
 	
 	public void FlowHighScores() {
-		StartCoroutine( StreamByID(5));		
+		StartCoroutine( StreamByID((int)Levels.HighScores));		
 	}
 	
 	public void FlowCredits() {
-		StartCoroutine( StreamByID(4));
+		StartCoroutine( StreamByID((int)Levels.Credits));
 	}
 
 	public void FlowLevelCampaign(int levelid) {
-		currentMode = 0;
+		currentMode = (int)Modes.Campaign;
 		currentLevel = levelid;
 		// Index must be within levelsCampaign; the name is also used for the streamed load and
 		// score entry.
@@ -109,12 +109,12 @@ public class GlobalGame : MonoBehaviour {
 
 	public void FlowGameSurvival() {
 		Debug.Log("start up survival game!");
-		currentMode = 1;
+		currentMode = (int)Modes.Survival;
 		currentLevel = 0;
 		currentLevelName = "Survival Mode";
 		Globals.score.NewGame();
 		Globals.score.NewLevel();
-		StartCoroutine( StreamByID(11));			
+		StartCoroutine( StreamByID((int)Levels.Survival));			
 	}
 	
 	public void FlowGameCampaign(int start){
@@ -130,23 +130,23 @@ public class GlobalGame : MonoBehaviour {
 		// Records the next index as reached in every mode.
 		Globals.webTalk.SetMaxCampaign(newLevel);
 		
-		if( currentMode == 0) {		
-			// Going past the last campaign level streams scene 7 instead of a level.
+		if( currentMode == (int)Modes.Campaign) {		
+			// Going past the last campaign level streams the campaign win scene instead of a level.
 			if( newLevel >= levelsCampaign.Length) {
 				// Win game
-				StartCoroutine(StreamByID(7));
+				StartCoroutine(StreamByID((int)Levels.CampaignWin));
 			} else {
 				// Next level
 				FlowLevelCampaign(newLevel);
 			}
 		}
 		
-		if( currentMode == 1){
+		if( currentMode == (int)Modes.Survival){
 			// survival, same same
 			FlowGameSurvival();
 		}
 		
-		if( currentMode == 2){
+		if( currentMode == (int)Modes.UserLevelPlay){
 			// user return to user select
 			FlowUserSelect();
 		}
@@ -156,35 +156,35 @@ public class GlobalGame : MonoBehaviour {
 		// Undoes the pause set by a loss. User mode has no retry path here.
 		Time.timeScale = 1;
 		
-		if( currentMode == 0) {	
+		if( currentMode == (int)Modes.Campaign) {	
 			FlowGameCampaign(currentLevel);
 		}
-		if( currentMode == 1) {	
+		if( currentMode == (int)Modes.Survival) {	
 			FlowGameSurvival();			
 		}
 	}
 	
 	public void FlowEditSelect() {
-		StartCoroutine(StreamByID(8));
+		StartCoroutine(StreamByID((int)Levels.EditControl));
 	}
 	
 	public void FlowUserSelect() {
-		StartCoroutine(StreamByID(12));		
+		StartCoroutine(StreamByID((int)Levels.UserLevels));		
 	}
 	
 	public void FlowUserPlay() {
-		currentMode = 2;
+		currentMode = (int)Modes.UserLevelPlay;
 		currentLevelName = currentEditorLevel.title;
 		Globals.score.NewLevel();
 		
-		StartCoroutine(StreamByID(13));		
+		StartCoroutine(StreamByID((int)Levels.UserLevelPlay));		
 	}
 	
 	public void FlowEditor() {
-		StartCoroutine(StreamByID(9));
+		StartCoroutine(StreamByID((int)Levels.Editor));
 	}
 	
 	public void FlowEditorPreview() {
-		StartCoroutine(StreamByID(10));
+		StartCoroutine(StreamByID((int)Levels.EditorPreview));
 	}
 }

@@ -421,26 +421,27 @@ public class Globals : MonoBehaviour
 		mouse = (GlobalMouse)GetComponentInChildren(typeof(GlobalMouse));
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		Time.timeScale = 1f;
-		// A scene whose name is in levelsCampaign sets the current level to its index and mode 0,
-		// so starting in a level scene plays it as campaign.
+		// A scene whose name is in levelsCampaign sets the current level to its index and the mode
+		// to campaign, so starting in a level scene plays it as campaign.
 		for (int i = 0; i < game.levelsCampaign.Length; i++) {
 			if (Application.loadedLevelName == game.levelsCampaign[i]) {
 				game.currentLevel = i;
-				game.currentMode = 0;
+				game.currentMode = (int)Modes.Campaign;
 			}
 		}
-		if (Application.loadedLevel == 0) {
+		if (Application.loadedLevel == (int)Levels.Blank) {
 			StartCoroutine("FirstLoad");
 		}
 	}
 
 	public IEnumerator FirstLoad()
 	{
-		// Scene 0 is a loader: it waits until scene 1 has streamed in, then switches to it.
-		while (!Application.CanStreamedLevelBeLoaded(1)) {
+		// The blank scene is a loader: it waits until the logos scene has streamed in, then
+		// switches to it.
+		while (!Application.CanStreamedLevelBeLoaded((int)Levels.Logos)) {
 			yield return null;
 		}
-		Application.LoadLevel(1);
+		Application.LoadLevel((int)Levels.Logos);
 	}
 
 	public void _FlowTitle()
