@@ -89,7 +89,7 @@ public class SceneTitle : UnityEngine.MonoBehaviour
                 // The flag is set before reloading the Loading scene so the login step logs the
                 // player out instead of reusing the session.
                 EvvivanLogin.forceLogout = true;
-                UnityEngine.Application.LoadLevel(((int)(Levels.Loading)));
+                UnityEngine.Application.LoadLevel((int)Levels.Loading);
             }
         }
     }
